@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityEngine.ResourceManagement.AsyncOperations;
+
+namespace Wellano.Cosmos
+{
+    public static class CosmosDef
+    {
+        /// <summary>
+        /// The trailing slash lets submenu names be appended directly.
+        /// </summary>
+        public const string MENU_NAME_COSMOS_ROOT = "Wellano Framework/" + "Cosmos/";
+    }
+}

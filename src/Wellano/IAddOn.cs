@@ -1,0 +1,9 @@
+namespace Wellano
+{
+    public interface IAddOn
+    {
+        void Enter();
+
+        void Exit();
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Wellano
+{
+    public interface IGuidObject
+    {
+        Guid Guid { get; }
+    }
+}

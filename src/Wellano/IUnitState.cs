@@ -1,0 +1,11 @@
+namespace Wellano
+{
+    public interface IUnitState
+    {
+        void SetDomain(IUnitDomain domain);
+        
+        void Enter();
+
+        void Exit();
+    }
+}

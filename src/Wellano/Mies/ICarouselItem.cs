@@ -1,0 +1,10 @@
+using UniRx;
+using UnityEngine;
+
+namespace Wellano.Mies
+{
+    public interface ICarouselItem
+    {
+        RectTransform GetRectTransform();
+    }
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+using System.Collections;
+
+namespace Wellano
+{
+	public class RequestNextComposition : UnitUseCase<IUnitDomain>
+	{
+		public void Invoke(string compositionName)
+		{
+			// Runs as a coroutine so that the change is requested only after any composition that
+			// is loading has finished.
+			Core.StartCoroutine(() => InvokeInternal(compositionName));
+		}
+
+		private IEnumerator InvokeInternal(string compositionName)
+		{
+			yield return Core.Get<Orchestra>().Get<UConductor>().WaitLoadingComposition();
+			Core.Get<Orchestra>().Get<UConductor>().RequestChangeComposition(compositionName, 0.16f);
+		}
+	}
+}

@@ -1,0 +1,77 @@
+using Wellano.Xeno.Domain;
+using UnityEngine;
+
+namespace Wellano.Xeno.Ads
+{
+    public abstract class Interstitial : UnitUseCase<Ads>, IInterstitial
+    {
+        protected string unitId;
+
+        public AdState AdStateCurrent { get; protected set; }
+
+        public abstract void Create();
+        public abstract void Destroy();
+        public abstract void Load();
+        public abstract void Show();
+
+        /// <summary>
+        /// Ends when the state is Ready or after waitTime seconds of unscaled time, so it also runs
+        /// while the game is paused. The caller must check which of the two happened.
+        /// </summary>
+        public virtual CustomYieldInstruction WaitReady(float waitTime = 3f)
+        {
+            var startTime = Time.unscaledTime;
+            return new WaitUntil(() => AdStateCurrent == AdState.Ready || Time.unscaledTime - startTime >= waitTime);
+        }
+
+        /// <summary>
+        /// Waits for closed.
+        /// </summary>
+        /// <returns>The for closed.</returns>
+        public virtual CustomYieldInstruction WaitClosed()
+        {
+            return new WaitUntil(() => AdStateCurrent == AdState.Closed);
+        }
+
+        protected virtual void OnLoaded()
+        {
+            AdStateCurrent = AdState.Ready;
+        }
+
+        protected virtual void OnFailedToLoad()
+        {
+            AdStateCurrent = AdState.Failed;
+        }
+
+        protected virtual void OnOpened()
+        {
+            AdStateCurrent = AdState.Opened;
+        }
+
+        protected virtual void OnClosed()
+        {
+            AdStateCurrent = AdState.Closed;
+        }
+
+        /// <summary>
+        /// Counts clicks that leave the app in PlayerPrefs. It marks the ad Closed so WaitClosed
+        /// ends and the next Load can start.
+        /// </summary>
+        protected virtual void OnLeaveApplicationWhenAdsClick()
+        {
+            if (PlayerPrefs.HasKey("num_click_interstitial"))
+            {
+                int num = PlayerPrefs.GetInt("num_click_interstitial");
+                num++;
+                PlayerPrefs.SetInt("num_click_interstitial", num);
+            }
+            else
+            {
+                PlayerPrefs.SetInt("num_click_interstitial", 1);
+            }
+            PlayerPrefs.Save();
+
+            AdStateCurrent = AdState.Closed;
+        }
+    }
+}

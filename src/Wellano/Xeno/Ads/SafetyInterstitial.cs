@@ -1,0 +1,50 @@
+using Wellano.Xeno.Domain;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Wellano.Xeno.Ads
+{
+    /// <summary>
+    /// Blocks touches while an interstitial is shown. After it closes it starts loading the next
+    /// one, then calls back and unblocks.
+    /// </summary>
+    public class SafetyInterstitial : IAddOn
+    {
+        CoroutineEx coroutine;
+
+        public void Enter()
+        {
+            coroutine = null;
+        }
+
+        public void Exit()
+        {
+            // Stopping in the middle skips the Disable call, so the touch blocker stays enabled.
+            coroutine?.Stop();
+        }
+
+        public void Show(System.Action onComplete)
+        {
+            coroutine = Core.StartCoroutine(() => ShowInternal(onComplete));
+        }
+
+        IEnumerator ShowInternal(System.Action onComplete)
+        {
+            Core.Get<Orchestra>().Behaviour.touchBlocker.Enable();
+
+            var ads = Core.Get<IAds>();
+            var i = ads.Get<IInterstitial>();
+            {
+                i.Show();
+                // Waits until the ad reports Closed. Load runs after that, since it only reloads
+                // from the None, Failed or Closed states.
+                yield return i.WaitClosed();
+                i.Load();
+            }
+            onComplete.SafeInvoke();
+
+            Core.Get<Orchestra>().Behaviour.touchBlocker.Disable();
+        }
+    }
+}
