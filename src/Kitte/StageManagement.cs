@@ -67,7 +67,7 @@ namespace Kitte
 
         public IEnumerator LoadStagePack()
         {
-            rHandleStagePack = Core.Get<IDrive>().Get<ULoad>().Load(KitteDef.GetStagePackPath(), new ResourcesLoader<KitteStagePack>());
+            rHandleStagePack = Core.Get<IDrive>().Get<Wellano.Drive.ULoad>().Load(KitteDef.GetStagePackPath(), new ResourcesLoader<KitteStagePack>());
             yield return rHandleStagePack.WaitReady();
         }
 

@@ -13,7 +13,7 @@ namespace Wellano
             // synchronously, so the coroutine ends in one step.
             UnityEngine.Object[] rawAssets = Resources.LoadAll(URL, typeof(T));
 
-            System.Array.ConvertAll(rawAssets, input => (T)input);    
+            asset = (TArray)(object)System.Array.ConvertAll(rawAssets, input => (T)input);
             yield break;
         }
         public override TArray GetResource()

@@ -29,9 +29,9 @@ namespace Wellano
                 case ScreenOrientation.LandscapeRight:
                     this.domain.actualResolutionLandscape = new Vector2Int(Mathf.FloorToInt(actualResolution.x), Mathf.FloorToInt(actualResolution.y));
                     this.domain.actualResolutionPortrait = new Vector2Int(this.domain.actualResolutionLandscape.y, this.domain.actualResolutionLandscape.x);
-                    // Portrait is the swapped landscape size, so x is the long side here and the
+                    // Portrait is the swapped landscape size, so y is the long side here and the
                     // ratio is again long over short.
-                    this.domain.screenRatio = (double)domain.actualResolutionPortrait.x / domain.actualResolutionPortrait.y;
+                    this.domain.screenRatio = (double)domain.actualResolutionPortrait.y / domain.actualResolutionPortrait.x;
                     break;
             }
             this.SetScreenType();

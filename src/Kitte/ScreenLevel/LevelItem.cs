@@ -2,6 +2,7 @@ using System.Collections;
 using DG.Tweening;
 using Wellano;
 using Wellano.Mies;
+using MeshSlicer;
 using TMPro;
 using UnityEngine;
 
@@ -103,9 +104,9 @@ namespace Kitte.ScreenLevel {
                 GameObject newObj = Instantiate(prefabUIShape, transformUIShapeRoot);
                 UIShape uiShape = newObj.GetComponent<UIShape>();
 
-                if(currentShape.sliceType == SliceType.A) {
+                if(currentShape.sliceType == SliceType.Divisible) {
 
-                    if(stage.graphicsDivisible.graphicsType == GraphicsType.Normal) {
+                    if(stage.graphicsDivisible.graphicsType == KitteGraphicsType.Color) {
                         uiShape.SetColorShape(currentShape.points, stage.graphicsDivisible.colorBody);
                     } else {
                         uiShape.SetGradientShape(currentShape.points, stage.graphicsDivisible.colorTop, stage.graphicsDivisible.colorBottom);
@@ -116,7 +117,7 @@ namespace Kitte.ScreenLevel {
 
                 } else {
 
-                    if(stage.graphicsIndivisible.graphicsType == GraphicsType.Normal) {
+                    if(stage.graphicsIndivisible.graphicsType == KitteGraphicsType.Color) {
                         uiShape.SetColorShape(currentShape.points, stage.graphicsIndivisible.colorBody);
                     } else {
                         uiShape.SetGradientShape(currentShape.points, stage.graphicsIndivisible.colorTop, stage.graphicsIndivisible.colorBottom);

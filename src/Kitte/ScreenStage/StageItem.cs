@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using TMPro;
 using Wellano.Mies;
 using Wellano;
+using MeshSlicer;
 
 namespace Kitte.ScreenStage
 {
@@ -134,7 +135,7 @@ namespace Kitte.ScreenStage
                 if (shape.sliceType == SliceType.Divisible)
                 {
 
-                    if (stage.graphicsDivisible.graphicsType == GraphicsType.Color)
+                    if (stage.graphicsDivisible.graphicsType == KitteGraphicsType.Color)
                     {
                         ui.SetColorShape(shape.points, stage.graphicsDivisible.colorBody);
                     }
@@ -148,7 +149,7 @@ namespace Kitte.ScreenStage
                 }
                 else
                 {
-                    if (stage.graphicsIndivisible.graphicsType == GraphicsType.Color)
+                    if (stage.graphicsIndivisible.graphicsType == KitteGraphicsType.Color)
                     {
                         ui.SetColorShape(shape.points, stage.graphicsIndivisible.colorBody);
                     }

@@ -26,7 +26,7 @@ namespace Wellano.Xeno.Permission
         {
             switch (permissionType)
             {
-                case PermissionType.CAMERA:
+                case PermissionType.Camera:
                     // The native int is cast straight to PermissionState, so native codes must
                     // match the enum values.
                     return (PermissionState)CheckPermissionCamera();
@@ -39,7 +39,7 @@ namespace Wellano.Xeno.Permission
         {
             switch (permissionType)
             {
-                case PermissionType.CAMERA:
+                case PermissionType.Camera:
                     return (PermissionState)RequestPermissionCamera();
             }
             return PermissionState.Denied;

@@ -1,0 +1,9 @@
+namespace Wellano.Gnosis
+{
+	/// <summary>
+	/// Access key of the gesture domain.
+	/// </summary>
+	public interface IGnosis : ISemiSingletonPass
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace Wellano
+{
+    public interface IOrchestra : ISemiSingletonPass
+    {
+        TouchBlocker TouchBlocker { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Wellano
+{
+    /// <summary>
+    /// Pieceのドメイン.
+    /// </summary>
+    public interface IPieceDomain : ISemiSingletonDomain
+    {
+    }
+}

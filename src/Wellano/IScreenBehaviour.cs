@@ -1,0 +1,9 @@
+namespace Wellano
+{
+    /// <summary>
+    /// Screenの振る舞い.
+    /// </summary>
+    public interface IScreenBehaviour : IPieceBehaviour
+    {
+    }
+}
