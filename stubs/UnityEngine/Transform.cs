@@ -1,4 +1,4 @@
-// Stand-in for Unity's Transform and RectTransform (the engine does not run here): a real pose tree; RectTransform only stores its values.
+// Stand-in for Unity's Transform and RectTransform (the engine does not run here): a real pose tree; RectTransform stores its values (offsets derived from them as Unity does).
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -6,7 +6,7 @@ namespace Wellano.Mies
 {
     /// <summary>
     /// A full-screen image over the screens. FadeIn closes it (alpha 0 to 1) and FadeOut opens it
-    /// again; a time of 0 switches at once without waiting a frame.
+    /// again; a time of 0 switches at once and waits one frame.
     /// </summary>
     public class Curtain : MonoBehaviour
     {
@@ -26,13 +26,16 @@ namespace Wellano.Mies
 
         private IEnumerator Fade(float from, float to, float time, bool enabledAfter)
         {
-            // Unscaled time, so a paused game still fades.
+            // At least one frame passes, even with a time of 0, so whoever watches the conductor's
+            // state sees the state it holds while the curtain moves. Unscaled time, so a paused
+            // game still fades.
             var startTime = Time.unscaledTime;
-            while (Time.unscaledTime - startTime < time)
+            do
             {
-                SetAlpha(Mathf.Lerp(from, to, (Time.unscaledTime - startTime) / time));
+                SetAlpha(Mathf.Lerp(from, to, time > 0f ? (Time.unscaledTime - startTime) / time : 1f));
                 yield return null;
             }
+            while (Time.unscaledTime - startTime < time);
 
             SetAlpha(to);
             imageCurtain.enabled = enabledAfter;
