@@ -10,9 +10,17 @@ namespace Example
 		{
 			var host = new Host();
 			Console.Write(host.Boot(japanese: args.Contains("--ja")));
-			string line;
-			while ((line = Console.ReadLine()) != null)
+			while (true)
 			{
+				if (!Console.IsInputRedirected)
+				{
+					Console.Write("> ");
+				}
+				var line = Console.ReadLine();
+				if (line == null)
+				{
+					break;
+				}
 				if (Console.IsInputRedirected)
 				{
 					Console.WriteLine("> " + line);

@@ -1,6 +1,5 @@
 using System.Collections;
 using Wellano;
-using UnityEngine;
 
 namespace Kitte
 {
@@ -12,6 +11,8 @@ namespace Kitte
     {
         protected override void AwakePiece()
         {
+            domain.Add<RequestNextComposition, RequestNextComposition>();
+
             Core.AddAO<StageManagement, StageManagement>();
             Core.AddAO<SkinManagement, SkinManagement>();
             Core.AddAO<ScoreManagement, ScoreManagement>();
@@ -39,24 +40,18 @@ namespace Kitte
         {
         }
 
+        /// <summary>
+        /// Ready comes while the conductor is still loading this composition, so the request
+        /// waits until the conductor is back to Ready.
+        /// </summary>
         protected override void ReadyPiece()
         {
-            Core.StartCoroutine(() => GoTop());
+            domain.Get<RequestNextComposition>().Invoke("Top");
         }
 
         protected override void OnDestroyPiece()
         {
-        }
-
-        /// <summary>
-        /// Ready is called while the conductor is still loading this composition, and a request
-        /// is accepted only once it is back to Ready.
-        /// </summary>
-        private IEnumerator GoTop()
-        {
-            var orchestra = Core.Get<Orchestra>();
-            yield return new WaitUntil(() => orchestra.loadingCompositionState == LoadingCompositionState.Ready);
-            orchestra.Get<UConductor>().RequestChangeComposition("Top", CoreDef.DEFAULT_FADE_TIME);
+            domain.Remove<RequestNextComposition>();
         }
     }
 }

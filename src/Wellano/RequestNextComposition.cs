@@ -16,7 +16,7 @@ namespace Wellano
 
 		private IEnumerator InvokeInternal(string compositionName)
 		{
-			yield return Core.Get<Orchestra>().Get<UConductor>().WaitLoadingComposition();
+			yield return new WaitUntil(() => Core.Get<Orchestra>().loadingCompositionState == LoadingCompositionState.Ready);
 			Core.Get<Orchestra>().Get<UConductor>().RequestChangeComposition(compositionName, 0.16f);
 		}
 	}

@@ -95,9 +95,6 @@ namespace Kitte.ContentCut
 
 			domain.hints = stage.settings.hints;
 			domain.targetSize = stage.settings.targetSize;
-
-			// Queued rather than applied: the first LateUpdate after ready generates the stage.
-			domain.nextGameState = GameState.Start;
 		}
 
 		protected override void ReadyContent()
