@@ -17,7 +17,7 @@ namespace Game.Tests
 		/// Resets the engine, lets setup write PlayerPrefs (and RemoteSettings) before the game
 		/// runs, then boots; the static Tokyo flag is per app run, so it starts cleared.
 		/// </summary>
-		public static Example.Host Start(Action setup = null, bool japanese = false, string prefsPath = null)
+		public static Example.Host Start(Action setup = null, bool japanese = false, string prefsPath = null, bool closeDialogs = true)
 		{
 			PlayerLoop.Reset();
 			Kitte.ScreenTop.ScreenTopDomain.isShowTokyoAds = false;
@@ -30,10 +30,25 @@ namespace Game.Tests
 			PlayerPrefs.Save();
 			var host = new Example.Host();
 			Log = host.Boot(japanese: japanese, prefsPath: prefsPath);
+			if (closeDialogs)
+			{
+				host.CloseDialogs();
+			}
 			return host;
 		}
 
 		public static string Log;
+
+		/// <summary>
+		/// Skin unlock dialogs (on Top, or after a clear) block the screen until the player closes them.
+		/// </summary>
+		public static void CloseDialogs(this Example.Host host)
+		{
+			while (Find<DialogSkinUnlocked>().Count > 0)
+			{
+				host.Click("buttonClose");
+			}
+		}
 
 		/// <summary>
 		/// Boots with current_stage = index and presses Start.

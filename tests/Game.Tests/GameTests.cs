@@ -184,6 +184,7 @@ namespace Game.Tests
 					Assert.Equal(ratio.ToString("#0.0") + "%", Screen.textCurrentSize.text);
 				}
 				Assert.Equal(run == runs[0] ? Score.Perfect : Score.NotClear, Core.GetAO<ScoreManagement>().score);
+				host.CloseDialogs();
 				host.Click("buttonResultReset");
 			}
 		}
@@ -462,7 +463,7 @@ namespace Game.Tests
 			int login = all.Where(s => s.category == AchievementCategory.ContinuousLogin).Max(s => s.value);
 			int stage = first(AchievementCategory.ClearStage), stars = first(AchievementCategory.GetStar);
 			var movie = pack.wallPaperSkins.First(s => s.category == AchievementCategory.WatchMovie);
-			var host = Start(() =>
+			var host = Start(closeDialogs: false, setup: () =>
 			{
 				PlayerPrefs.SetInt("max_continuous_login", login);
 				PlayerPrefs.SetInt("current_stage", stage);
@@ -484,6 +485,7 @@ namespace Game.Tests
 			Assert.Equal(announced.Count - 1, Find<DialogSkinUnlocked>().Count);
 			host.Click("buttonGo");
 			Assert.Equal("Skin", Current);
+			host.CloseDialogs();
 
 			// A locked WatchMovie tile plays a rewarded video per press and unlocks at its count.
 			var locked = Core.GetAO<SkinManagement>().rHandlerSkinPack.Value.cutIconSkins.First(s => s.category == AchievementCategory.WatchMovie);
