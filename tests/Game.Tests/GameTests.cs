@@ -73,15 +73,34 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J3_LevelSelectTotalsStarsOfEveryStage()
+		public void J3_LevelSelectLocksLevelsPastTheFurthestAndCardsOpenStageSelect()
 		{
 			Func<int, int> score = i => i % 5 - 1;
-			var host = Start(() => { for (var i = 0; i < 200; i++) PlayerPrefs.SetInt("Score_" + i, score(i)); });
+			var host = Start(() =>
+			{
+				PlayerPrefs.SetInt("current_stage", 24);
+				for (var i = 0; i < 200; i++) PlayerPrefs.SetInt("Score_" + i, score(i));
+			});
 			host.Click("buttonSelect");
 			Assert.Equal("LevelSelect", Current);
 			var count = Stages.Stages.Length;
-			var stars = Enumerable.Range(0, count).Sum(i => Math.Max(0, score(i)));
-			Assert.Equal(stars + "/" + count * 3, Find<Kitte.ScreenLevel.ScreenLevel>().Single().textTotalStars.text);
+			Func<int, int, int> stars = (from, to) => Enumerable.Range(from, to - from).Sum(i => Math.Max(0, score(i)));
+			Assert.Equal(stars(0, count) + "/" + count * 3, Find<Kitte.ScreenLevel.ScreenLevel>().Single().textTotalStars.text);
+			var cards = Find<Kitte.ScreenLevel.LevelItem>();
+			Assert.Equal((count + 24) / 25, cards.Count);
+			foreach (var card in cards)
+			{
+				// Level 0 holds the furthest stage (24) and previews it; later levels are locked and preview their first.
+				Assert.Equal(stars(card.level * 25, card.level * 25 + 25) + "/75", card.textTotalStars.text);
+				Assert.Equal(card.level > 0, card.gameObjectLockSet.activeSelf);
+				Assert.Equal(card.level > 0 ? card.level * 25 : 24, card.stageIndex);
+				Assert.Equal(card.level == 0, card.buttonSelectedLevel.enabled);
+			}
+			host.Click("buttonSelectedLevel");
+			Assert.Equal("StageSelect", Current);
+			Assert.Equal(0, Stages.SelectedLevel);
+			host.Click("buttonBack");
+			Assert.Equal("LevelSelect", Current);
 			host.Click("buttonBack");
 			Assert.Equal("Top", Current);
 		}
@@ -95,9 +114,8 @@ namespace Game.Tests
 				PlayerPrefs.SetInt("current_stage", scores.Length - 1);
 				for (var i = 0; i < scores.Length; i++) PlayerPrefs.SetInt("Score_" + i, scores[i]);
 			});
-			// No level card exists in the blank LevelSelect scene, so the card's request is made here.
-			Core.Get<IOrchestra>().Get<UConductor>().RequestChangeComposition("StageSelect", 0.16f);
-			host.Frames(60);
+			host.Click("buttonSelect");
+			host.Click("buttonSelectedLevel");
 			Assert.Equal("StageSelect", Current);
 			var items = Find<Kitte.ScreenStage.StageItem>().Where(s => s.gameObject.activeSelf).ToList();
 			Assert.Equal(25, items.Count);
