@@ -34,6 +34,8 @@ namespace MeshSlicer
         {
             tag = property.tag;
             layer = property.layer;
+            sortingLayerID = property.sortingLayerID;
+            sortingOrder = property.sortingOrder;
             parentInstanceID = property.parentInstanceID;
             numCutsSinceParent = property.numCutsSinceParent;
             sliceType = property.sliceType;

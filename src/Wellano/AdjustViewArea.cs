@@ -164,24 +164,24 @@ namespace Wellano
 			{
 				// All three bands get the same horizontal inset.
 				case ScreenInteriorLayout.Header:
-					offsetMax.x -= viewAreaOffset.left;
-					offsetMin.x += viewAreaOffset.right;
+					offsetMax.x -= viewAreaOffset.right;
+					offsetMin.x += viewAreaOffset.left;
 
 					rectTransform.offsetMax = offsetMax;
 					rectTransform.offsetMin = offsetMin;
 					break;
 
 				case ScreenInteriorLayout.Center:
-					offsetMax.x -= viewAreaOffset.left;
-					offsetMin.x += viewAreaOffset.right;
+					offsetMax.x -= viewAreaOffset.right;
+					offsetMin.x += viewAreaOffset.left;
 
 					rectTransform.offsetMax = offsetMax;
 					rectTransform.offsetMin = offsetMin;
 					break;
 
 				case ScreenInteriorLayout.Footer:
-					offsetMax.x -= viewAreaOffset.left;
-					offsetMin.x += viewAreaOffset.right;
+					offsetMax.x -= viewAreaOffset.right;
+					offsetMin.x += viewAreaOffset.left;
 
 					rectTransform.offsetMax = offsetMax;
 					rectTransform.offsetMin = offsetMin;

@@ -9,9 +9,12 @@ namespace UnityEngine
 		[field: SerializeField] public float volume { get; set; } = 1f;
 		[field: SerializeField] public bool loop { get; set; }
 		[field: SerializeField] public bool mute { get; set; }
-		public bool isPlaying { get; private set; }
-		public void Play() => isPlaying = true;
-		public void Stop() => isPlaying = false;
+		bool playing;
+		int playFrame;
+		// A blank clip has no length, so a non-looping one is over once the frame it started in ends.
+		public bool isPlaying => playing && (loop || Time.frameCount == playFrame);
+		public void Play() { playing = true; playFrame = Time.frameCount; }
+		public void Stop() => playing = false;
 	}
 
 	public class RuntimeAnimatorController : Object { }

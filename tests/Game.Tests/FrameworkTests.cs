@@ -287,7 +287,8 @@ namespace Game.Tests
 			Assert.False(orchestra.isPortrait);
 			Assert.Equal((Vector2)orchestra.orchestraSettings.referenceResolutionLandscape, screen.CanvasScalerRoot.referenceResolution);
 			Assert.Equal(insetLandscape.top, screen.ViewArea.offsetMax.y - screen.ViewAreaAdjustHeight.offsetMax.y);
-			Assert.Equal(insetLandscape.left, screen.ViewArea.offsetMax.x - screen.ViewAreaAdjustWidth.offsetMax.x);
+			Assert.Equal(insetLandscape.left, screen.ViewAreaAdjustWidth.offsetMin.x - screen.ViewArea.offsetMin.x);
+			Assert.Equal(insetLandscape.right, screen.ViewArea.offsetMax.x - screen.ViewAreaAdjustWidth.offsetMax.x);
 			Assert.Equal(new Vector2Int(height, width), orchestra.actualResolutionCurrent);
 
 			Assert.Equal(ScreenExteriorLayout.Center, screen.Get<MoveViewArea>().Move(ScreenExteriorLayout.Left));
@@ -455,6 +456,13 @@ namespace Game.Tests
 			Assert.Empty(furin.audioSourceOccupiedList);
 			Assert.Equal(pool, furin.audioSourcePoolStack.Count);
 			Assert.False(source.isPlaying);
+
+			// A sound that is over gives its source back to the pool.
+			furin.Get<UPlay>().PlaySE(Sound.IngameCutter);
+			Assert.Single(furin.audioSourceOccupiedList);
+			Step();
+			Assert.Empty(furin.audioSourceOccupiedList);
+			Assert.Equal(pool, furin.audioSourcePoolStack.Count);
 
 			furin.Get<UUnload>().Unload(uri);
 			Assert.Equal(ResourceLoadState.Unloaded, handler.State);

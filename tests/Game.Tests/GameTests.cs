@@ -236,11 +236,15 @@ namespace Game.Tests
 			var host = Play(7);
 			var history = ((Kitte.ContentGame.ContentGameDomain)Content).cutPositionHistory;
 			host.CutAt(0.25f);
-			host.CutAt(0.75f);
+			host.CutAt(0.6f);
 			Assert.Equal(3, Pieces);
 			host.Click("buttonPlayRedo");
 			Assert.Equal(2, Pieces);
 			Assert.Equal(2, history.Count);
+			// The first cut is the one kept and replayed: a quarter and three quarters.
+			var origin = Field.sliceableMeshOrigin.transform;
+			var areas = Enumerable.Range(0, origin.childCount).Select(i => MeshSlicerDef.Area(origin.GetChild(i).GetComponent<PolygonCollider2D>().points)).ToList();
+			Assert.Equal(0.25f, areas.Min() / areas.Sum(), 2);
 			host.Click("buttonPlayReset");
 			Assert.Equal(1, Pieces);
 			Assert.Empty(history);
@@ -267,7 +271,7 @@ namespace Game.Tests
 			Assert.Equal(0, lines());
 			for (var step = 0; step < hints.Length; step++)
 			{
-				Assert.True(Screen.buttonHint.gameObject.activeSelf);
+				Assert.True(Screen.buttonPlayHint.gameObject.activeSelf);
 				host.Click("buttonPlayHint");
 				Assert.Equal(GameState.Hint, State);
 				Assert.Contains("ad_offer {rewarded=True, network=admob, stage_index=8}", AnalyticsEvent.Sent);
@@ -276,11 +280,11 @@ namespace Game.Tests
 				Assert.Equal(step, PlayerPrefs.GetInt(key));
 				Assert.Equal(step + 1, lines());
 			}
-			Assert.False(Screen.buttonHint.gameObject.activeSelf);
+			Assert.False(Screen.buttonPlayHint.gameObject.activeSelf);
 
 			Play(7, prefsPath: path);
 			Assert.Equal(hints.Length, lines());
-			Assert.False(Screen.buttonHint.gameObject.activeSelf);
+			Assert.False(Screen.buttonPlayHint.gameObject.activeSelf);
 		}
 
 		[Fact]
@@ -411,7 +415,7 @@ namespace Game.Tests
 			Assert.Equal(1, Sent("tutorial_start"));
 			for (var step = 0; step < 6; step++)
 			{
-				Assert.Equal(localize.GetLocalizeText(step + (int)tutorial.stepStartId), tutorial.textMainDiscription.text);
+				Assert.Equal(localize.GetLocalizeText(step + (int)LocalizeTextIdentifier.divide_tips_tutorial), tutorial.textMainDiscription.text);
 				Assert.Equal(Enumerable.Range(0, 6).Select(i => i == step), tutorial.gameObjectTips.Select(t => t.activeSelf));
 				host.Tap(10, 10);
 			}
@@ -424,6 +428,10 @@ namespace Game.Tests
 			host.Click("buttonResultReset");
 			Assert.Equal("NormalGame", Current);
 			Assert.Equal(0, Stages.SelectedStageIndex);
+
+			// Stage 19's tutorial tells of cutting to a size.
+			Play(18);
+			Assert.Equal(localize.GetLocalizeText(LocalizeTextIdentifier.cut_tips_tutorial), Find<Kitte.ScreenTutorial.ScreenTutorial>().Single().textMainDiscription.text);
 		}
 
 		////////////////////////////////
@@ -516,6 +524,19 @@ namespace Game.Tests
 				Assert.Equal(n == locked.value, AnalyticsEvent.Sent.Contains(locked.openEventName + " {}"));
 			}
 			Assert.False(Find<CutIconItem>().Single(c => c.animator.runtimeAnimatorController == locked.animatorController).goLockSet.activeSelf);
+
+			// A wallpaper tile unlocked by its videos selects on the next press and plays no more.
+			host = Start();
+			var paper = Core.GetAO<SkinManagement>().rHandlerSkinPack.Value.wallPaperSkins.First(s => s.category == AchievementCategory.WatchMovie);
+			host.Click("buttonSkin");
+			for (var n = 1; n <= paper.value; n++)
+			{
+				ClickTile<WallPaperItem>(host, w => w.imageBackground.sprite == paper.sprite);
+			}
+			host.CloseDialogs();
+			ClickTile<WallPaperItem>(host, w => w.imageBackground.sprite == paper.sprite);
+			Assert.Equal(paper.value, PlayerPrefs.GetInt("num_watch_movie_" + paper.openEventName));
+			Assert.Same(paper, Core.GetAO<SkinManagement>().WallPaperSkinCurrent.Value);
 		}
 
 		[Fact]

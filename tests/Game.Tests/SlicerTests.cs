@@ -159,6 +159,7 @@ namespace Game.Tests
 			go.transform.position = new Vector3(2, 3, 0);
 			var renderer = go.AddComponent<SpriteRenderer>();
 			renderer.sprite = new Sprite();
+			renderer.sortingOrder = 3;
 			go.AddComponent<Rigidbody2D>();
 			go.AddComponent<PolygonCollider2D>();
 			var sprite = renderer.sprite;
@@ -167,6 +168,7 @@ namespace Game.Tests
 			Assert.Equal(sprite.triangles.Select(i => (int)i), made.cachedMeshFilter.mesh.triangles);
 			Assert.Equal(sprite.vertices, made.cachedPolygonCollider2D.points);
 			Assert.Equal(SliceType.Indivisible, made.property.sliceType);
+			Assert.Equal(3, made.property.sortingOrder);
 			Assert.Equal(go.GetInstanceID(), made.property.parentInstanceID);
 			Assert.Equal(sprite.textureRect.xMax / sprite.texture.width, made.property.maxCoords.x, 4);
 			Assert.Same(parent.transform, made.cachedTransform.parent);

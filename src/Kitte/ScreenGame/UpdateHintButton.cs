@@ -9,7 +9,7 @@ namespace Kitte.ScreenGame {
 
         public void CheckActive() {
 
-            domain.Behaviour.buttonHint.gameObject.SetActive(Core.Get<IContentGame>().HasNextHint());
+            domain.Behaviour.buttonPlayHint.gameObject.SetActive(Core.Get<IContentGame>().HasNextHint());
 
         }
 

@@ -40,6 +40,7 @@ namespace Kitte.ScreenSkin
         public void Setup(WallPaperSkin skin)
         {
             this.skin = skin;
+            buttonDecide.OnClick.RemoveAllListeners();
             imageBackground.sprite = skin.sprite;
 
             unsubscribeSkin = Core.GetAO<SkinManagement>().SubscribeWallPaper(ChangeSkin);
