@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 using UnityEngine;
 
@@ -56,6 +57,21 @@ namespace Wellano
 			{
 				PlayerPrefs.SetInt(keyApplicationOpenCount, 1);
 			}
+
+			// 連続ログイン日数を保存
+			// A launch on the next calendar day adds one to the run, a later day starts it again
+			// at 1, and the same day changes nothing. The date is stored in the invariant culture.
+			var today = DateTime.Now.Date;
+			var continuousLogin = 1;
+			if (PlayerPrefs.HasKey(CoreDef.PP_KEY_LAST_LOGIN_DATE))
+			{
+				var lastLoginDate = DateTime.ParseExact(PlayerPrefs.GetString(CoreDef.PP_KEY_LAST_LOGIN_DATE), CoreDef.FORMAT_LOGIN_DATE, CultureInfo.InvariantCulture);
+				var days = DateTimeCompare.CompareDay(today, lastLoginDate);
+				continuousLogin = days == 0 ? PlayerPrefs.GetInt(CoreDef.PP_KEY_CONTINUOUS_LOGIN) : days == 1 ? PlayerPrefs.GetInt(CoreDef.PP_KEY_CONTINUOUS_LOGIN) + 1 : 1;
+			}
+			PlayerPrefs.SetString(CoreDef.PP_KEY_LAST_LOGIN_DATE, today.ToString(CoreDef.FORMAT_LOGIN_DATE, CultureInfo.InvariantCulture));
+			PlayerPrefs.SetInt(CoreDef.PP_KEY_CONTINUOUS_LOGIN, continuousLogin);
+			PlayerPrefs.SetInt(CoreDef.PP_KEY_MAX_CONTINUOUS_LOGIN, Math.Max(continuousLogin, PlayerPrefs.GetInt(CoreDef.PP_KEY_MAX_CONTINUOUS_LOGIN)));
 		}
 
 		protected override IEnumerator WarmUp()

@@ -12,6 +12,10 @@ namespace Wellano
 		// PlayerPrefs
 
 		public const string PP_KEY_APPLICATION_OPEN_COUNT = "application_open_count";
+		public const string PP_KEY_LAST_LOGIN_DATE = "last_login_date";
+		public const string PP_KEY_CONTINUOUS_LOGIN = "continuous_login";
+		public const string PP_KEY_MAX_CONTINUOUS_LOGIN = "max_continuous_login";
+		public const string FORMAT_LOGIN_DATE = "yyyy-MM-dd";
 
 
 		////////////////////////////////////////////////////////////////

@@ -1,6 +1,7 @@
 // The game jobs J1-J19, played through the example's Host as a player would (see GameHost).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Kitte;
 using Kitte.ScreenGame;
@@ -257,6 +258,14 @@ namespace Game.Tests
 			Assert.Equal(2, Pieces);
 			host.CutWorld(-5f, 0f, 5f, 0f);
 			Assert.Equal(GameState.Clear, State);
+
+			// On a Cut stage, Undo shows the share of the piece kept after the replayed cuts.
+			host = Play(4);
+			host.CutAt(0.2f);
+			host.CutAt(0.9f);
+			Assert.Equal(70f, Content.GetCurrentSize().Value, 1);
+			host.Click("buttonPlayRedo");
+			Assert.Equal(80f, Content.GetCurrentSize().Value, 1);
 		}
 
 		[Fact]
@@ -537,6 +546,21 @@ namespace Game.Tests
 			ClickTile<WallPaperItem>(host, w => w.imageBackground.sprite == paper.sprite);
 			Assert.Equal(paper.value, PlayerPrefs.GetInt("num_watch_movie_" + paper.openEventName));
 			Assert.Same(paper, Core.GetAO<SkinManagement>().WallPaperSkinCurrent.Value);
+
+			// Launches on four consecutive days open the Day3 skin; a gap of two days starts the run again.
+			var path = TempPrefs();
+			Func<int, Action> lastLaunch = days => () => PlayerPrefs.SetString(CoreDef.PP_KEY_LAST_LOGIN_DATE, DateTime.Now.AddDays(-days).ToString(CoreDef.FORMAT_LOGIN_DATE, CultureInfo.InvariantCulture));
+			for (var day = 1; day <= 4; day++)
+			{
+				Start(day == 1 ? null : lastLaunch(1), prefsPath: path, closeDialogs: false);
+				Assert.Equal(day, PlayerPrefs.GetInt("max_continuous_login"));
+				Assert.Equal(day == 4, Find<DialogSkinUnlocked>().Any(d => d.textSubTitle.text == "Clear Day3"));
+			}
+			Start(prefsPath: path);
+			Assert.Equal(4, PlayerPrefs.GetInt(CoreDef.PP_KEY_CONTINUOUS_LOGIN));
+			Start(lastLaunch(2), prefsPath: path);
+			Assert.Equal(1, PlayerPrefs.GetInt(CoreDef.PP_KEY_CONTINUOUS_LOGIN));
+			Assert.Equal(4, PlayerPrefs.GetInt("max_continuous_login"));
 		}
 
 		[Fact]

@@ -216,6 +216,10 @@ namespace Kitte.ContentCut
 				
 				stage.AddOutline(boundGameObject, boundGameObject.GetComponent<PolygonCollider2D>().points, boundGameObject.GetComponent<SliceableMesh>().property.sliceType);
 
+				// Destroyed pieces are still children until the frame ends, so the size waits
+				// one frame.
+				yield return null;
+
 				var ratio = stage.CalcAreaRatio();
 				this.currentSize.Value = ratio;
 			}
