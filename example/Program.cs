@@ -27,6 +27,7 @@ namespace Example
 				}
 				Console.Write(host.Run(line));
 			}
+			host.Quit();
 		}
 	}
 }

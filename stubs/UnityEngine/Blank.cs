@@ -1,7 +1,8 @@
-// Stand-in for what Unity scenes and prefabs would hold (the engine does not run here): blank objects made up on demand; Blank.ArrayLengths is host-only.
+// Stand-in for what Unity scenes and prefabs would hold (the engine does not run here): blank objects made up on demand; Blank.ArrayLengths, Panels and Hidden are host-only.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -9,6 +10,10 @@ namespace UnityEngine
 	{
 		// Field name -> element count for blank arrays of references (0 when absent).
 		public static Dictionary<string, int> ArrayLengths = new Dictionary<string, int>();
+		// Field name -> the panel field of the same component whose blank holds the field's blank (element i under element i).
+		public static Dictionary<string, string> Panels = new Dictionary<string, string>();
+		// Field names whose blanks start hidden.
+		public static HashSet<string> Hidden = new HashSet<string>();
 
 		private static readonly List<Type> filling = new List<Type>();
 
@@ -22,12 +27,18 @@ namespace UnityEngine
 			filling.Add(type);
 			try
 			{
-				foreach (var f in Serialization.Fields(type))
+				// Panels first, so that the fields nested in them find them made.
+				foreach (var f in Serialization.Fields(type).OrderBy(f => Panels.ContainsValue(f.Name) ? 0 : 1))
 				{
 					var ft = f.FieldType;
 					if (IsRef(ft))
 					{
-						if (!Object.Alive(f.GetValue(c) as Object)) f.SetValue(c, Make(c.transform, f.Name, ft));
+						if (!Object.Alive(f.GetValue(c) as Object))
+						{
+							var made = Make(Parent(c, f.Name, -1), f.Name, ft);
+							if (Hidden.Contains(f.Name)) (made as GameObject ?? ((Component)made).gameObject).SetActive(false);
+							f.SetValue(c, made);
+						}
 						continue;
 					}
 					bool isList = ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>);
@@ -35,7 +46,7 @@ namespace UnityEngine
 					if (et == null || !IsRef(et) || (f.GetValue(c) is ICollection old && old.Count > 0)) continue;
 					ArrayLengths.TryGetValue(f.Name, out int n);
 					var a = Array.CreateInstance(et, n);
-					for (int i = 0; i < n; i++) a.SetValue(Make(c.transform, f.Name + i, et), i);
+					for (int i = 0; i < n; i++) a.SetValue(Make(Parent(c, f.Name, i), f.Name + i, et), i);
 					if (isList)
 					{
 						var list = (IList)Activator.CreateInstance(ft);
@@ -52,6 +63,15 @@ namespace UnityEngine
 			{
 				filling.Remove(type);
 			}
+		}
+
+		// Where the scene nests the blank of c's field name (element index of an array): under its panel when the host names one that c holds.
+		private static Transform Parent(Component c, string name, int index)
+		{
+			var panel = Panels.TryGetValue(name, out var panelName) ? Serialization.Fields(c.GetType()).FirstOrDefault(f => f.Name == panelName)?.GetValue(c) : null;
+			if (panel is IList list) panel = index >= 0 && index < list.Count ? list[index] : null;
+			var go = panel as GameObject ?? (panel as Component)?.gameObject;
+			return Object.Alive(go) ? go.transform : c.transform;
 		}
 
 		private static bool IsRef(Type t) => t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t);

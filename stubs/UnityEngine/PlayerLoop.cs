@@ -80,6 +80,8 @@ namespace UnityEngine
 			operations.Clear();
 			SceneManagement.SceneManager.Clear();
 			Blank.ArrayLengths.Clear();
+			Blank.Panels.Clear();
+			Blank.Hidden.Clear();
 			Time.Clear();
 			OnReset?.Invoke();
 		}

@@ -10,6 +10,7 @@ using MeshSlicer;
 using UnityEngine;
 using UnityEngine.Analytics;
 using Wellano;
+using Wellano.Mies;
 using Xunit;
 using static Game.Tests.GameHost;
 
@@ -132,6 +133,21 @@ namespace Game.Tests
 			host.Click("button", 2);
 			Assert.Equal(2, Stages.SelectedStageIndex);
 			Assert.Equal("NormalGame", Current);
+		}
+
+		[Fact]
+		public void ExampleReachesOnlyShownPanelsAndAnswersMistypedCommands()
+		{
+			var host = Play(1);
+			Assert.Contains("not clicked: no such button", host.Run("click buttonResultNext"));
+			Assert.Equal(1, Stages.SelectedStageIndex);
+			Assert.DoesNotContain("buttonPauseClose", host.Show());
+			host.Run("click buttonPause");
+			Assert.Contains("textPauseClose", host.Show());
+			foreach (var line in new[] { "click buttonPauseClose -1", "frames 99999999999", "frames -5" })
+			{
+				Assert.Matches("not clicked: no such button|^commands:", host.Run(line));
+			}
 		}
 
 		////////////////////////////////
@@ -305,9 +321,6 @@ namespace Game.Tests
 			Assert.True(Screen.pauseDialog.activeSelf);
 			host.CutAt(0.5f);
 			Assert.Equal(1, Pieces);
-			host.Click("buttonPauseClose");
-			Assert.Equal(GameState.Play, State);
-			Assert.False(Screen.pauseDialog.activeSelf);
 			var mute = Core.Get<Wellano.Furin.IFurin>().Get<Wellano.Furin.UMute>();
 			var muted = mute.IsMute;
 			host.Click("buttonPauseSound");
@@ -315,6 +328,10 @@ namespace Game.Tests
 			host.Click("buttonPauseSound");
 			Assert.Equal(muted, mute.IsMute);
 			Assert.Contains("share text", host.Click("buttonPauseTwitter"));
+			host.Click("buttonPauseClose");
+			Assert.Equal(GameState.Play, State);
+			Assert.False(Screen.pauseDialog.activeSelf);
+			host.Click("buttonPause");
 			host.Click("buttonPauseGoBack");
 			Assert.Equal("Top", Current);
 		}
@@ -452,14 +469,16 @@ namespace Game.Tests
 		/// </summary>
 		private static void ClickTile<T>(Example.Host host, Func<T, bool> pick) where T : MonoBehaviour
 		{
-			var tiles = Find<MonoBehaviour>().Where(b => (b is WallPaperItem w && w.buttonDecide.enabled) || (b is CutIconItem c && c.buttonDecide.enabled)).ToList();
+			Func<ButtonEx, bool> reachable = b => b.enabled && b.gameObject.activeInHierarchy;
+			var tiles = Find<MonoBehaviour>().Where(b => (b is WallPaperItem w && reachable(w.buttonDecide)) || (b is CutIconItem c && reachable(c.buttonDecide))).ToList();
 			host.Click("buttonDecide", tiles.FindIndex(t => t is T item && pick(item)));
 		}
 
 		[Fact]
 		public void J15_SkinScreenSelectsUnlockedSkinsAndGameShowsThem()
 		{
-			var host = Start(() => PlayerPrefs.SetInt("current_stage", 10));
+			var path = TempPrefs();
+			var host = Start(() => PlayerPrefs.SetInt("current_stage", 10), prefsPath: path);
 			host.Click("buttonSkin");
 			Assert.Equal("Skin", Current);
 			var screen = Find<ScreenSkin>().Single();
@@ -481,10 +500,13 @@ namespace Game.Tests
 			ClickTile<CutIconItem>(host, c => c.animator.runtimeAnimatorController == cutIcon.animatorController);
 			Assert.Equal(cutIcon.Guid.ToString(), PlayerPrefs.GetString("cut_icon_skin"));
 
+			// The choice is written when the run quits, so the next run shows it.
 			host.Click("buttonBack");
+			host.Quit();
+			host = Start(prefsPath: path);
 			host.Click("buttonStart");
-			Assert.Same(wallPaper.sprite, Field.spriteRendererBackground.sprite);
-			Assert.Same(cutIcon.animatorControllerInGame, Field.animatorCutIcon[0].runtimeAnimatorController);
+			Assert.Equal(wallPaper.sprite.name, Field.spriteRendererBackground.sprite.name);
+			Assert.Equal(cutIcon.animatorControllerInGame.name, Field.animatorCutIcon[0].runtimeAnimatorController.name);
 		}
 
 		[Fact]
