@@ -54,13 +54,13 @@ namespace Kitte
 
         protected override void OnPopulateMesh(VertexHelper vh)
         {
+            vh.Clear();
+
             // With null or empty vertices nothing is triangulated or added.
             if (vertices == null || vertices.Length == 0)
             {
                 return;
             }
-
-            vh.Clear();
 
             var a = new Vector2(0f, 0f);
             var b = new Vector2(0f, 1f);

@@ -40,9 +40,10 @@ namespace MeshSlicer
 				{
 					positiveSideVertices.Add(position);
 				}
-				else
+				else if (position != branchLine.position0 && position != branchLine.position1)
 				{
-					// Vertices with side exactly 0 go to this half.
+					// Vertices with side exactly 0 go to this half, unless they are a cut end
+					// already added above.
 					negativeSideVertices.Add(position);
 				}
 			}

@@ -90,8 +90,9 @@ namespace MeshSlicer
                     
                     List<Vector2> original = null;
                     // The outline is read from the Collider2D on the rigidbody's object rather
-                    // than from the hit collider.
+                    // than from the hit collider; a body without one of its own is skipped.
                     Collider2D    collider = targetRigidBody.GetComponent<Collider2D>();
+                    if (collider == null) continue;
                     System.Type   type     = collider.GetType();
                     PhysicsMaterial2D physicsMaterial  = null;
                     if (type == typeof(PolygonCollider2D))

@@ -54,7 +54,7 @@ namespace MeshSlicer
         /// <summary>
         /// Every corner's turn is compared with the turn at vertex 0, and any opposite sign means
         /// not convex. At least two vertices are needed. Collinear corners give zero and never fail
-        /// the test.
+        /// the test; when vertex 0 is one of them, the first non-zero turn is the reference.
         /// </summary>
         public static bool IsConvex(List<Vector2> vertices)
         {
@@ -75,6 +75,11 @@ namespace MeshSlicer
                 if (cross_prev * cross_curr < 0)
                 {
                     return false;
+                }
+
+                if (cross_prev == 0)
+                {
+                    cross_prev = cross_curr;
                 }
             }
 

@@ -42,10 +42,10 @@ namespace MeshSlicer
         public void CreateOutline()
         {
             // Relies on cachedGameObject and cachedPolygonCollider2D already being set. The
-            // collider points become Vector3 with z 0.
+            // collider points become Vector3 with z 0, and the first point again closes the line.
             LineRenderer lineRenderer = cachedGameObject.AddComponent<LineRenderer>();
             lineRenderer.positionCount = cachedPolygonCollider2D.points.Length + 1;
-            lineRenderer.SetPositions(System.Array.ConvertAll<Vector2, Vector3>(cachedPolygonCollider2D.points,
+            lineRenderer.SetPositions(System.Array.ConvertAll<Vector2, Vector3>(new System.Collections.Generic.List<Vector2>(cachedPolygonCollider2D.points) { cachedPolygonCollider2D.points[0] }.ToArray(),
                 (input) =>
                 {
                     return input;

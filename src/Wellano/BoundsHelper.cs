@@ -44,10 +44,11 @@ namespace Wellano
         public static Bounds ComputeOverallBounds(SpriteRenderer spriteRenderer)
         {
             var t = spriteRenderer.transform;
-            var bounds = spriteRenderer.bounds;
+            // The sprite's own bounds are local, as the mesh's are; the renderer's are already in
+            // world space.
+            var bounds = spriteRenderer.sprite.bounds;
 
-            // Scale is left at one here, unlike the mesh overload, which uses lossyScale.
-            var localToWorldMatrix = Matrix4x4.TRS(t.position, t.rotation, Vector3.one);
+            var localToWorldMatrix = Matrix4x4.TRS(t.position, t.rotation, t.lossyScale);
 
             var corners = new Vector3[] {
                 bounds.max,

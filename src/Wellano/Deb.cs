@@ -91,7 +91,8 @@ namespace Wellano
         [Conditional("DEBUG")]
         public static void DrawArrow(Vector3 startPosition, Vector3 endPosition, Color color = default(Color))
         {
-            // The default color is default(Color), all zeros including alpha.
+            // The default color, all zeros including alpha, would draw nothing, so it means white.
+            if (color.Equals(default(Color))) color = Color.white;
             UnityEngine.Debug.DrawLine(startPosition, endPosition, color);
 
             // 오른쪽 화살표

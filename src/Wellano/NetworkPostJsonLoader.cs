@@ -33,8 +33,12 @@ namespace Wellano
             yield return request.SendWebRequest();
 
             // JsonUtility fills only the fields whose names match the JSON keys, so T must be a
-            // serializable class.
-            asset = JsonUtility.FromJson<T>(request.downloadHandler.text);
+            // serializable class. On a network or HTTP error the asset is left as it was.
+            if (!request.isNetworkError && !request.isHttpError)
+            {
+                asset = JsonUtility.FromJson<T>(request.downloadHandler.text);
+            }
+            request.Dispose();
         }
         public override T GetResource()
         {

@@ -19,6 +19,7 @@ namespace Wellano
             {
                 texture2D = ((DownloadHandlerTexture)www.downloadHandler).texture;
             }
+            www.Dispose();
         }
         public override Texture2D GetResource()
         {
@@ -28,7 +29,9 @@ namespace Wellano
         {
             if(texture2D != null)
             {
-                Resources.UnloadAsset(texture2D);
+                // A downloaded texture is made at run time, so it is destroyed rather than
+                // unloaded as an asset.
+                Object.Destroy(texture2D);
                 // Cleared so that a second Unload does nothing.
                 texture2D = null;
             }

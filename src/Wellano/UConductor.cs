@@ -32,10 +32,9 @@ namespace Wellano
         // 次にロードするコンポジションを設定する.
         public void SetNextComposition(string compositionName)
         {
-            // The state leaves Ready before the lookup, so a failed lookup leaves the conductor
-            // stuck in Accept.
-            this.domain.loadingCompositionState = LoadingCompositionState.Accept;
+            // The lookup comes first, so an unknown name throws while the state is still Ready.
             this.domain.nextComposition = this.domain.compositionDict[compositionName];
+            this.domain.loadingCompositionState = LoadingCompositionState.Accept;
         }
 
         // コンポジションを遷移.

@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -270,6 +271,11 @@ namespace Game.Tests
 
 			var width = 1080;
 			var height = 2340;
+			// Held in landscape at boot, the tall screen is all-screen too.
+			Screen.orientation = ScreenOrientation.LandscapeLeft;
+			Assert.Equal(ResolutionCategory.AllScreenDisplay_Android, Boot(height, width).resolutionCategory);
+			PlayerLoop.Reset();
+
 			orchestra = Boot(width, height);
 			Assert.True((double)height / width > 1.78);
 			Assert.Equal(ResolutionCategory.AllScreenDisplay_Android, orchestra.resolutionCategory);
@@ -323,7 +329,8 @@ namespace Game.Tests
 			Assert.Equal(ResourceLoadState.Unloaded, settings.State);
 			Assert.Null(settings.Value);
 
-			// A local server answers the texture request with a PNG header and echoes the posted JSON.
+			// A local server answers the texture request with a PNG header, echoes the posted JSON,
+			// and answers a post to "fail" with an HTTP error.
 			var listener = new HttpListener();
 			var prefix = "http://127.0.0.1:" + (41000 + Environment.ProcessId % 1000) + "/";
 			listener.Prefixes.Add(prefix);
@@ -331,11 +338,16 @@ namespace Game.Tests
 			string posted = null;
 			var server = new Thread(() =>
 			{
-				for (var i = 0; i < 2; i++)
+				for (var i = 0; i < 3; i++)
 				{
 					var context = listener.GetContext();
 					byte[] body;
-					if (context.Request.HttpMethod == "POST")
+					if (context.Request.Url.AbsolutePath == "/fail")
+					{
+						context.Response.StatusCode = 500;
+						body = Encoding.UTF8.GetBytes("Internal Server Error");
+					}
+					else if (context.Request.HttpMethod == "POST")
 					{
 						posted = new StreamReader(context.Request.InputStream).ReadToEnd();
 						body = Encoding.UTF8.GetBytes(posted);
@@ -357,11 +369,19 @@ namespace Game.Tests
 				var texture = load.Load(prefix + "image.png", new TextureLoader());
 				var json = "{\"referenceResolutionPortrait\":{\"x\":5,\"y\":6}}";
 				var reply = load.Load(prefix + "api", new NetworkPostJsonLoader<OrchestraSettingsReply>(json));
-				StepUntil(() => texture.State == ResourceLoadState.Ready && reply.State == ResourceLoadState.Ready, 3000);
+				var failed = load.Load(prefix + "fail", new NetworkPostJsonLoader<OrchestraSettingsReply>(json));
+				StepUntil(() => texture.State == ResourceLoadState.Ready && reply.State == ResourceLoadState.Ready && failed.State == ResourceLoadState.Ready, 3000);
 				Assert.Equal(7, texture.Value.width);
 				Assert.Equal(3, texture.Value.height);
 				Assert.Equal(json, posted);
 				Assert.Equal(new Vector2Int(5, 6), reply.Value.referenceResolutionPortrait);
+				// A downloaded texture is destroyed when its handler is disposed.
+				var image = texture.Value;
+				texture.Dispose();
+				Step();
+				Assert.True(image == null);
+				// An error answer gives no asset.
+				Assert.Null(failed.Value);
 			}
 			finally
 			{
@@ -473,7 +493,7 @@ namespace Game.Tests
 		// J30 Xeno Ads
 
 		[Fact]
-		public void Ads_AdmobIronSourceAndDev_FailedLoadsLeaveFlowAsCoded()
+		public void Ads_AdmobIronSourceAndDev_FailedLoadsEndTheFlow()
 		{
 			Boot();
 			var ads = Core.Get<Ads>();
@@ -531,8 +551,7 @@ namespace Game.Tests
 			Assert.True(devVideo.IsRewarded && devVideo.AdStateCurrent == AdState.Closed);
 
 			// Failed loads: the rewarded video ends Failed without a reward; the interstitials
-			// end Failed after their wait and never close, so SafetyInterstitial does not complete
-			// and touches stay blocked.
+			// end Failed after their wait, and SafetyInterstitial completes and unblocks touches.
 			GoogleMobileAds.Api.MobileAds.FailLoads = true;
 			IronSource.FailLoads = true;
 			video.Show();
@@ -549,8 +568,8 @@ namespace Game.Tests
 			Step((int)(AdsDef.ADMOB_INTERSTITIAL_WAIT_TIME * 60) + 30);
 			Assert.Equal(AdState.Failed, interstitial.AdStateCurrent);
 			Assert.Equal(AdState.Failed, ironInterstitial.AdStateCurrent);
-			Assert.False(completed);
-			Assert.True(Enabled(Core.Get<Orchestra>().TouchBlocker));
+			Assert.True(completed);
+			Assert.False(Enabled(Core.Get<Orchestra>().TouchBlocker));
 		}
 
 		////////////////////////////////
@@ -572,11 +591,25 @@ namespace Game.Tests
 			Assert.Single(logged, l => l.StartsWith("first {time="));
 			send.SendOncePerPeriod("first", PeriodType.Day, 1);
 			Assert.Single(logged);
-			PlayerPrefs.SetString(Wellano.Aegis.Hash.ComputeMD5("first"), DateTime.UtcNow.AddDays(-2).ToString());
+			PlayerPrefs.SetString(Wellano.Aegis.Hash.ComputeMD5("first"), DateTime.UtcNow.AddDays(-2).ToString(CultureInfo.InvariantCulture));
 			send.SendOncePerPeriod("first", PeriodType.Day, 1);
 			Assert.Equal(2, logged.Count(l => l.StartsWith("first ")));
 			send.SendOncePerPeriod("weekly", PeriodType.Day, 7);
 			Assert.Single(logged, l => l.StartsWith("weekly "));
+			// A send stored under one culture is still read after the device culture changes.
+			var culture = CultureInfo.CurrentCulture;
+			try
+			{
+				CultureInfo.CurrentCulture = new CultureInfo("en-US");
+				send.SendOnce("monthly", new DateTime(2026, 1, 31));
+				CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+				send.SendOncePerPeriod("monthly", PeriodType.Day, 1);
+				Assert.Equal(2, logged.Count(l => l.StartsWith("monthly ")));
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
 
 			var remote = AddUnit<RemoteConfigBehaviour>().Domain;
 			long number = 42;

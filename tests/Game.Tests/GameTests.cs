@@ -200,7 +200,7 @@ namespace Game.Tests
 		public void J6_CutStageKeepsLargestPieceAndJudgesShareAgainstTarget()
 		{
 			var host = Play(4, () => RemoteSettings.Set("reduce_score_3", 2));
-			var settings = Stages.SelectedStage.settings;
+			var settings = Stages.rHandleStagePack.Value.stages[4].settings;
 			Assert.Equal(GameType.Cut, settings.gameType);
 			var target = settings.targetSize;
 			var runs = new[] { new[] { 0.35f, 0.485f }, new[] { 0.6f, 0.45f } };
@@ -265,6 +265,9 @@ namespace Game.Tests
 			host.Click("buttonPlayReset");
 			Assert.Equal(1, Pieces);
 			Assert.Empty(history);
+			// Undo with no cut recorded leaves the stage as it is.
+			Assert.DoesNotContain("Exception", host.Click("buttonPlayRedo"));
+			Assert.Equal(1, Pieces);
 
 			host.CutAt(0.5f);
 			host.CutWorld(-5f, 0f, 5f, 0f);
@@ -275,13 +278,25 @@ namespace Game.Tests
 			host.CutWorld(-5f, 0f, 5f, 0f);
 			Assert.Equal(GameState.Clear, State);
 
-			// On a Cut stage, Undo shows the share of the piece kept after the replayed cuts.
-			host = Play(4);
+			// On a Cut stage, Undo shows the share of the piece kept after the replayed cuts. An
+			// indivisible shape beside the piece stays through every Undo.
+			host = Start(() => PlayerPrefs.SetInt("current_stage", 4));
+			var settings = Stages.rHandleStagePack.Value.stages[4].settings;
+			settings.shapes = settings.shapes.Append(new Shape { points = new[] { new Vector2(-1.4f, 1.7f), new Vector2(-1f, 1.7f), new Vector2(-1f, 2.1f), new Vector2(-1.4f, 2.1f) }, sliceType = SliceType.Indivisible }).ToArray();
+			host.Click("buttonStart");
+			var cutOrigin = ((Kitte.ContentCut.ContentCutDomain)Content).Behaviour.sliceableMeshOrigin.transform;
+			Func<int> blocks = () => Enumerable.Range(0, cutOrigin.childCount).Count(i => cutOrigin.GetChild(i).GetComponent<SliceableMesh>().property.sliceType == SliceType.Indivisible);
+			Assert.DoesNotContain("Exception", host.Click("buttonPlayRedo"));
+			Assert.Equal(2, cutOrigin.childCount);
 			host.CutAt(0.2f);
 			host.CutAt(0.9f);
 			Assert.Equal(70f, Content.GetCurrentSize().Value, 1);
 			host.Click("buttonPlayRedo");
 			Assert.Equal(80f, Content.GetCurrentSize().Value, 1);
+			Assert.Equal(1, blocks());
+			host.Click("buttonPlayRedo");
+			Assert.Equal(100f, Content.GetCurrentSize().Value, 1);
+			Assert.Equal(1, blocks());
 		}
 
 		[Fact]

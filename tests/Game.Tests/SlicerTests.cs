@@ -150,6 +150,11 @@ namespace Game.Tests
 			Assert.Equal(Mathf.Abs(MeshSlicerDef.Area(U)), AreaCalculator.CalcArea(mesh), 3);
 			Assert.Equal(3f, u.cachedRigidBody2D.mass);
 			Assert.Same(u.gameObject.GetComponent<SliceableMesh>(), u);
+			// Its outline runs round the collider points and back to the first.
+			u.CreateOutline();
+			var line = u.GetComponent<LineRenderer>();
+			Assert.Equal(U.Length + 1, line.positionCount);
+			Assert.Equal((Vector3)U[0], line.GetPosition(U.Length));
 
 			// From a SpriteRenderer: the sprite's own vertices and triangles, texture coordinates
 			// from its rect, parented like the source.
@@ -193,6 +198,8 @@ namespace Game.Tests
 			Assert.True(MeshSlicerDef.IsConvex(square.ToList()));
 			Assert.True(MeshSlicerDef.IsConvex(list));
 			Assert.False(MeshSlicerDef.IsConvex(U.ToList()));
+			// Vertex 0 in line with its neighbours makes no turn; the U is still concave.
+			Assert.False(MeshSlicerDef.IsConvex(new[] { new Vector2(0, -2) }.Concat(U.Skip(1)).Append(U[0]).ToList()));
 
 			// Ear clipping: n - 2 triangles over valid indices that add up to the outline's area,
 			// for either winding.

@@ -171,6 +171,10 @@ namespace Kitte.ContentCut
 			
 			public IEnumerator RedoInternal()
 			{
+				// With no cut recorded there is nothing to undo, so the stage stays as it is.
+				if (this.cutPositionHistory.Count == 0)
+					yield break;
+
 				stage.Regenerate();
 
 				yield return null;
@@ -179,42 +183,42 @@ namespace Kitte.ContentCut
 
 				// このstageに、切った後の頂点があるので、消す！
 				this.cutPositionHistory.RemoveAt(cutTimes - 1);
-				// History holds two points per cut (A, then B). With fewer than two entries the
-				// index is negative and RemoveAt throws.
+				// History holds two points per cut (A, then B).
 				this.cutPositionHistory.RemoveAt(cutTimes - 2);
 
 				// 切る位置を算出してリフレッシュ！
 				List<SliceInfo> infoSlices = new List<SliceInfo>();
-				// Replays one cut per frame, taking points in pairs.
+				// Replays one cut per frame, taking points in pairs. As in OnCut, only the largest
+				// piece of each replayed cut is kept; shapes the cut did not split stay.
 				for (int i = 0; i < this.cutPositionHistory.Count; i += 2)
 				{
 					infoSlices.Clear();
 					MeshSlicer.MeshSlicer2D.Slice((Vector3)this.cutPositionHistory[i], (Vector3)this.cutPositionHistory[i + 1], true, ref infoSlices);
+
+					var maxAreaTemp = 0f;
+					GameObject boundGameObject = null;
+					foreach (SliceInfo infoSlice in infoSlices)
+					foreach (GameObject refer in infoSlice.ChildObjects)
+					{
+						var areaTemp = MeshSlicer.MeshSlicerDef.Area(refer.GetComponent<PolygonCollider2D>().points);
+						// Strict comparison keeps the first of equally large pieces. Destroy is
+						// deferred to the end of the frame.
+						if (maxAreaTemp < areaTemp)
+						{
+							maxAreaTemp = areaTemp;
+							UnityEngine.Object.Destroy(boundGameObject);
+							boundGameObject = refer;
+						}
+						else
+						{
+							UnityEngine.Object.Destroy(refer);
+						}
+					}
+
+					stage.AddOutline(boundGameObject, boundGameObject.GetComponent<PolygonCollider2D>().points, boundGameObject.GetComponent<SliceableMesh>().property.sliceType);
 				
 					yield return null;
 				}
-
-				var maxAreaTemp = 0f;
-				GameObject boundGameObject = null;
-				foreach (Transform child in Behaviour.sliceableMeshOrigin.transform)
-				{
-					GameObject refer = child.gameObject;
-					var areaTemp = MeshSlicer.MeshSlicerDef.Area(refer.GetComponent<PolygonCollider2D>().points);
-					// Strict comparison keeps the first of equally large pieces. Destroy is
-					// deferred to the end of the frame, so the child loop is not disturbed.
-					if (maxAreaTemp < areaTemp)
-					{
-						maxAreaTemp = areaTemp;
-						UnityEngine.Object.Destroy(boundGameObject);
-						boundGameObject = refer;
-					}
-					else
-					{
-						UnityEngine.Object.Destroy(refer);
-					}
-				}
-				
-				stage.AddOutline(boundGameObject, boundGameObject.GetComponent<PolygonCollider2D>().points, boundGameObject.GetComponent<SliceableMesh>().property.sliceType);
 
 				// Destroyed pieces are still children until the frame ends, so the size waits
 				// one frame.

@@ -100,9 +100,11 @@ public class Stage{
 
 	/// <summary>
 	/// Old children are destroyed only at the end of the frame, so they are still present right
-	/// after this call.
+	/// after this call. The old materials go with them, since Generate makes new ones.
 	/// </summary>
 	public void Regenerate(){
+		Object.Destroy(materialDivisible);
+		Object.Destroy(materialIndivisible);
 		foreach(Transform child in domain.Behaviour.sliceableMeshOrigin.transform){
 			Object.Destroy(child.gameObject);
 		}

@@ -33,11 +33,12 @@ public class ContentGameDomain : ContentDomain<ContentGame>, IUseCutter,IContent
 	/// Undo rebuilds the stage and replays every recorded cut except the last one.
 	/// </summary>
 	public IEnumerator RedoInternal(){
+		// With no cut recorded there is nothing to undo, so the stage stays as it is.
+		if(cutPositionHistory.Count==0)yield break;
 		stage.Regenerate();
 		// Waits one frame so the destroyed pieces are gone before slicing again.
 		yield return null;
-		// History holds two points per cut, so the last cut is removed as two entries; this needs
-		// at least one recorded cut.
+		// History holds two points per cut, so the last cut is removed as two entries.
 		var lastIndex = cutPositionHistory.Count;
 		cutPositionHistory.RemoveAt(lastIndex-1);
 		cutPositionHistory.RemoveAt(lastIndex-2);

@@ -107,9 +107,12 @@ public class Stage{
 
 	/// <summary>
 	/// Destroy is deferred to the end of the frame, so the old children still exist right after
-	/// this call; callers wait a frame before counting children.
+	/// this call; callers wait a frame before counting children. The old materials go with them,
+	/// since Generate makes new ones.
 	/// </summary>
 	public void Regenerate(){
+		Object.Destroy(materialDivisible);
+		Object.Destroy(materialIndivisible);
 		foreach(Transform child in domain.Behaviour.sliceableMeshOrigin.transform){
 			Object.Destroy(child.gameObject);
 		}

@@ -37,11 +37,11 @@ namespace Kitte.ScreenTutorial
 
         public void Next()
         {
-            // Index is not advanced on this path, so every call after the sixth step runs End
-            // again.
+            // Only the first call after the sixth step runs End; later clicks during the closing
+            // animation do nothing.
             if (index >= 6)
             {
-                End();
+                if (index++ == 6) End();
                 return;
             }
 

@@ -94,10 +94,14 @@ namespace Wellano.Gnosis
 			cancelledPointerList.Clear ();
 
 			// Swap the queued sets into local lists under the lock, then raise events outside it
-			// so handlers cannot block input threads.
+			// so handlers cannot block input threads. Created pointers join activePointerDict in
+			// the same lock, so input threads, which read it under the lock, never miss them.
 			lock (pointerLock) {
 				if (createdPointerHashSet.Count > 0) {
 					createdPointerList.AddRange (createdPointerHashSet);
+					foreach (Pointer pointer in createdPointerHashSet) {
+						activePointerDict.Add (pointer.id, pointer);
+					}
 					createdPointerHashSet.Clear ();
 				}
 
@@ -165,7 +169,6 @@ namespace Wellano.Gnosis
 				Pointer pointer = pointerList [i];
 
 				activePointerList.Add (pointer);
-				activePointerDict.Add (pointer.id, pointer);
 			}
 
 			var eventCreatedPointers = EventCreatedPointers;
@@ -238,7 +241,9 @@ namespace Wellano.Gnosis
 				Pointer pointer;
 				if (activePointerDict.TryGetValue (id, out pointer)) {
 
-					activePointerDict.Remove (id);
+					lock (pointerLock) {
+						activePointerDict.Remove (id);
+					}
 					activePointerList.Remove (pointer);
 					activePressedPointerList.Remove (pointer);
 					cachedPointerList.Add (pointer);
@@ -261,7 +266,9 @@ namespace Wellano.Gnosis
 				Pointer pointer;
 				if (activePointerDict.TryGetValue (id, out pointer)) {
 				
-					activePointerDict.Remove (id);
+					lock (pointerLock) {
+						activePointerDict.Remove (id);
+					}
 					activePointerList.Remove (pointer);
 					activePressedPointerList.Remove (pointer);
 					cachedPointerList.Add (pointer);

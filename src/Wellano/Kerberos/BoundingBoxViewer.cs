@@ -24,8 +24,8 @@ namespace Wellano.Kerberos
             // An object with both components gets two boxes drawn.
             if (spriteRenderer != null)
             {
-                // bounds for SpriteRenderer
-                ViewAABB(spriteRenderer.bounds);
+                // bounds for SpriteRenderer, local like the mesh's
+                ViewAABB(spriteRenderer.sprite.bounds);
             }
 
 

@@ -25,12 +25,12 @@ namespace Wellano.Xeno.Ads
         }
 
         /// <summary>
-        /// Waits for closed.
+        /// Waits for closed, or for a load or show that failed.
         /// </summary>
         /// <returns>The for closed.</returns>
         public virtual CustomYieldInstruction WaitClosed()
         {
-            return new WaitUntil(() => AdStateCurrent == AdState.Closed);
+            return new WaitUntil(() => AdStateCurrent == AdState.Closed || AdStateCurrent == AdState.Failed);
         }
 
         protected virtual void OnLoaded()

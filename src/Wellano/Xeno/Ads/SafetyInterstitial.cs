@@ -20,7 +20,8 @@ namespace Wellano.Xeno.Ads
 
         public void Exit()
         {
-            // Stopping in the middle skips the Disable call, so the touch blocker stays enabled.
+            // Stopping in the middle skips the Disable call, so the touch blocker is released here.
+            if (coroutine?.GetState() == CoroutineState.Running) Core.Get<Orchestra>().Behaviour.touchBlocker.Disable();
             coroutine?.Stop();
         }
 
@@ -37,8 +38,8 @@ namespace Wellano.Xeno.Ads
             var i = ads.Get<IInterstitial>();
             {
                 i.Show();
-                // Waits until the ad reports Closed. Load runs after that, since it only reloads
-                // from the None, Failed or Closed states.
+                // Waits until the ad reports Closed or Failed. Load runs after that, since it only
+                // reloads from the None, Failed or Closed states.
                 yield return i.WaitClosed();
                 i.Load();
             }

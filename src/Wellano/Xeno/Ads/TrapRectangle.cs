@@ -29,6 +29,9 @@ namespace Wellano.Xeno.Ads
         }
         public void Exit()
         {
+            // The rectangles are native ad views, so they go with the add-on.
+            foreach (var rectangle in rectangleTraps ?? new IRectangle[0]) rectangle.Destroy();
+            foreach (var rectangle in rectangleNormals ?? new IRectangle[0]) rectangle.Destroy();
         }
         
         /// <summary>
@@ -37,6 +40,8 @@ namespace Wellano.Xeno.Ads
         /// </summary>
         public void Init(int trapInterval, int numRectangleTraps, AdBannerPosition positionTrap, int numRectangleNormals, AdBannerPosition positionNormal)
         {
+            // A second Init replaces the rectangles of the first.
+            Exit();
             this.trapInterval = trapInterval;
 
             this.numRectangleTraps = numRectangleTraps;

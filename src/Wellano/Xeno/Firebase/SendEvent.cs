@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using Wellano.Xeno.Domain;
 using Wellano.Aegis;
 
@@ -33,9 +34,9 @@ namespace Wellano.Xeno.Firebase
                 return;
             }
 
-            // Formatted with the current culture, and DateTime.Parse in SendOncePerPeriod reads it
-            // with the current culture too, so the two must stay consistent.
-            string dateTimeString = dateTime.ToString();
+            // Formatted with the invariant culture, and DateTime.Parse in SendOncePerPeriod reads it
+            // with the invariant culture too, so a change of device culture still reads it.
+            string dateTimeString = dateTime.ToString(CultureInfo.InvariantCulture);
 
             AddParameter("time", dateTimeString);
             Send(eventName);
@@ -57,7 +58,7 @@ namespace Wellano.Xeno.Firebase
             if (PlayerPrefs.HasKey(hashedEventName))
             {
                 DateTime currentDateTime = DateTime.UtcNow;
-                DateTime postedDateTime = DateTime.Parse(PlayerPrefs.GetString(hashedEventName));
+                DateTime postedDateTime = DateTime.Parse(PlayerPrefs.GetString(hashedEventName), CultureInfo.InvariantCulture);
 
                 if (FirebaseDef.CalcDormantPeriod(currentDateTime, postedDateTime, periodType) >= period)
                 {
