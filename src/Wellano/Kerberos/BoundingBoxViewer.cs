@@ -21,8 +21,9 @@ namespace Wellano.Kerberos
 
             //Sprite
             SpriteRenderer spriteRenderer = GetComponent<SpriteRenderer>();
-            // An object with both components gets two boxes drawn.
-            if (spriteRenderer != null)
+            // An object with both components gets two boxes drawn. As with the mesh, a renderer
+            // can exist without a sprite.
+            if (spriteRenderer != null && spriteRenderer.sprite != null)
             {
                 // bounds for SpriteRenderer, local like the mesh's
                 ViewAABB(spriteRenderer.sprite.bounds);
