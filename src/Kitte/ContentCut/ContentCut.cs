@@ -220,10 +220,6 @@ namespace Kitte.ContentCut
 					yield return null;
 				}
 
-				// Destroyed pieces are still children until the frame ends, so the size waits
-				// one frame.
-				yield return null;
-
 				var ratio = stage.CalcAreaRatio();
 				this.currentSize.Value = ratio;
 			}
