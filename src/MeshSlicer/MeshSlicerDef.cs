@@ -124,10 +124,10 @@ namespace MeshSlicer
         /// </summary>
         public static float Area(Vector2[] points)
         {
-            int longsPointsLen = points.Length;
+            int pointCount = points.Length;
             float resultArea = 0.0f;
-            int p = longsPointsLen - 1;
-            for(int q = 0; q < longsPointsLen;)
+            int p = pointCount - 1;
+            for(int q = 0; q < pointCount;)
             {
                 Vector2 pval = points[p];
                 Vector2 qval = points[q];
@@ -143,10 +143,10 @@ namespace MeshSlicer
         /// </summary>
         public static float Area(ref List<Vector2> points)
         {
-            int longsPointsLen = points.Count;
+            int pointCount = points.Count;
             float resultArea = 0.0f;
-            int p = longsPointsLen - 1;
-            for (int q = 0; q < longsPointsLen;)
+            int p = pointCount - 1;
+            for (int q = 0; q < pointCount;)
             {
                 Vector2 pval = points[p];
                 Vector2 qval = points[q];
