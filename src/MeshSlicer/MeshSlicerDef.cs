@@ -66,10 +66,10 @@ namespace MeshSlicer
             for (int i = 1; i < verticesCount; ++i)
             {
                 // Holds the incoming edge before curr moves on to the outgoing edge.
-                Vector3 cross = curr;
+                Vector3 incoming = curr;
                 // The modulo wraps the last corner's outgoing edge back to vertex 0.
                 curr = vertices[(i + 1) % verticesCount] - vertices[i];
-                float cross_curr = Cross2D(cross, curr);
+                float cross_curr = Cross2D(incoming, curr);
                 
                 // Check cross_prev and cross_curr are neither zero and different in sign
                 if (cross_prev * cross_curr < 0)
