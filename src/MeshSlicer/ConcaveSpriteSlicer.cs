@@ -20,13 +20,13 @@ namespace MeshSlicer
         /// <summary>
         ///  カットを行う
         /// </summary>
-        /// <param name="Polygon"> 分割前のPoylgon </param>
+        /// <param name="polygon"> 分割前のPoylgon </param>
         /// <param name="branchLine"> カットを行う位置にある線 </param>
         /// <returns> カット後の新たなポリゴンのリスト </returns>
-        public static List<Polygon> Slice(Polygon Polygon, Line branchLine)
+        public static List<Polygon> Slice(Polygon polygon, Line branchLine)
         {
             // ポリゴンをポイント単位に分割し，リスト化
-            CreatePolygonPointList(Polygon, branchLine);
+            CreatePolygonPointList(polygon, branchLine);
 
             // カット位置にある線に沿った位置の順に交点ポイントのリストを並び変える
             SortCardinalPointList(branchLine);
