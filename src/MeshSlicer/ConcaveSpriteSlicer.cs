@@ -192,23 +192,23 @@ namespace MeshSlicer
                 while (headPoint == null && i < polygonCardinalPointList.Count)
                 {
                     LinkedPolygonPoint currentPoint = polygonCardinalPointList[i];
-                    LineSide           cSide        = currentPoint.sliceSide;
-                    LineSide           caSide       = currentPoint.prev.sliceSide;
-                    LineSide           ccSide       = currentPoint.next.sliceSide;
+                    LineSide           side         = currentPoint.sliceSide;
+                    LineSide           prevSide     = currentPoint.prev.sliceSide;
+                    LineSide           nextSide     = currentPoint.next.sliceSide;
                     
-                    if (cSide != LineSide.On)
+                    if (side != LineSide.On)
                     {
                         Debug.LogError("Current side should be ON");
                     }
                     
                     // When a neighbour lies On the line, a head is accepted only if that neighbour
                     // is nearer position0.
-                    if (caSide == LineSide.Left && ccSide == LineSide.Right)
+                    if (prevSide == LineSide.Left && nextSide == LineSide.Right)
                     {
                         // From left to right
                         headPoint = currentPoint;
                     }
-                    else if (caSide == LineSide.Left && ccSide == LineSide.On)
+                    else if (prevSide == LineSide.Left && nextSide == LineSide.On)
                     {
                         // From left to (On to smallest distance)
                         if (currentPoint.next.distanceOnBranchLine < currentPoint.distanceOnBranchLine)
@@ -216,7 +216,7 @@ namespace MeshSlicer
                             headPoint = currentPoint;
                         }
                     }
-                    else if (caSide == LineSide.On && ccSide == LineSide.Right)
+                    else if (prevSide == LineSide.On && nextSide == LineSide.Right)
                     {
                         // From (On to smallest distance) to right
                         if (currentPoint.prev.distanceOnBranchLine < currentPoint.distanceOnBranchLine)
@@ -237,38 +237,38 @@ namespace MeshSlicer
                     }
 
                     LinkedPolygonPoint point = polygonCardinalPointList[i];
-                    LineSide           cSide = point.sliceSide;
-                    LineSide           caSide  = point.prev.sliceSide;
-                    LineSide           ccSide  = point.next.sliceSide;
+                    LineSide           side     = point.sliceSide;
+                    LineSide           prevSide = point.prev.sliceSide;
+                    LineSide           nextSide = point.next.sliceSide;
 
-                    if (cSide != LineSide.On)
+                    if (side != LineSide.On)
                     {
                         Debug.LogError("交差点であるはずなのに, LineSide.On ではありません.");
                     }
 
                     // Right-Right and Left-Left are vertices touching the line without crossing;
                     // they still end the pair.
-                    if (caSide == LineSide.Right && ccSide == LineSide.Left)
+                    if (prevSide == LineSide.Right && nextSide == LineSide.Left)
                     {
                         // From right to left
                         tailPoint = point;
                     }
-                    else if (caSide == LineSide.On && ccSide == LineSide.Left)
+                    else if (prevSide == LineSide.On && nextSide == LineSide.Left)
                     {
                         // From On to left
                         tailPoint = point;
                     }
-                    else if (caSide == LineSide.Right && ccSide == LineSide.On)
+                    else if (prevSide == LineSide.Right && nextSide == LineSide.On)
                     {
                         // From right to On
                         tailPoint = point;
                     }
-                    else if (caSide == LineSide.Right && ccSide == LineSide.Right)
+                    else if (prevSide == LineSide.Right && nextSide == LineSide.Right)
                     {
                         // From right to right
                         tailPoint = point;
                     }
-                    else if (caSide == LineSide.Left && ccSide == LineSide.Left)
+                    else if (prevSide == LineSide.Left && nextSide == LineSide.Left)
                     {
                         // From left to left
                         tailPoint = point;
