@@ -158,18 +158,14 @@ namespace MeshSlicer
                     if (MeshSlicerDef.IsConvex(original))
                     {
                         Line                 cutPointsConvexLine = new Line(transformedStartPoint, transformedEndPoint);
-                        List<Polygon>        slicedObject        = ConvexSpriteSlicer.Slice(originalPolygon, cutPointsConvexLine);
+                        slicedPolygonList                        = ConvexSpriteSlicer.Slice(originalPolygon, cutPointsConvexLine);
                         sliceIsConcave                           = false;
-
-                        slicedPolygonList = slicedObject;
                     }
                     else
                     {
                         Line          cutPointsLine = new Line(transformedWorldStartPoint, transformedWorldEndPoint);
-                        List<Polygon> slicedObject  = ConcaveSpriteSlicer.Slice(originalPolygon, cutPointsLine);
+                        slicedPolygonList           = ConcaveSpriteSlicer.Slice(originalPolygon, cutPointsLine);
                         sliceIsConcave              = true;
-
-                        slicedPolygonList = slicedObject;
                     }
 
                     SliceInfo target = new SliceInfo();
