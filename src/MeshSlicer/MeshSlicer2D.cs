@@ -317,7 +317,7 @@ namespace MeshSlicer
 			    }
 		    }
 
-		    return windingNumber != 0 ? true : false;
+		    return windingNumber != 0;
 	    }
         
     }
