@@ -102,7 +102,7 @@ namespace MeshSlicer
                 sortingOrder = spriteRenderer.sortingOrder,
                 numCutsSinceParent = 0,
                 sliceType = sliceType,
-                color = (Color32)spriteRenderer.color,
+                color = spriteRenderer.color,
                 bounds = sprite.bounds,
                 pivotVector = CalcPivotVector(sprite),
                 maxCoords = new Vector2(textureRect.xMax / textureSize.x, textureRect.yMax / textureSize.y),
