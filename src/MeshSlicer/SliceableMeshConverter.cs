@@ -70,7 +70,7 @@ namespace MeshSlicer
             property.bounds = bounds;
             
             // No triangles are passed, so CreateMesh ear-clips the polygon.
-            var sliceableMesh = SliceableMeshCreator.Create(
+            return SliceableMeshCreator.Create(
                 property,
                 transform,
                 rigidbody2D,
@@ -78,8 +78,6 @@ namespace MeshSlicer
                 material,
                 polygonPoints,
                 true);
-
-            return sliceableMesh;
         }
 
 
@@ -93,7 +91,7 @@ namespace MeshSlicer
 
             // maxCoords and minCoords are the sprite rect in 0..1 texture space. Rect x 64..128 on
             // a 256 texture gives 0.25..0.5.
-            var newProperty = new SliceableMeshProperty
+            return new SliceableMeshProperty
             {
                 tag = gameObject.tag, //tagの設定
                 layer = gameObject.layer, //レイヤーの設定
@@ -108,8 +106,6 @@ namespace MeshSlicer
                 maxCoords = new Vector2(textureRect.xMax / textureSize.x, textureRect.yMax / textureSize.y),
                 minCoords = new Vector2(textureRect.xMin / textureSize.x, textureRect.yMin / textureSize.y)
             };
-
-            return newProperty;
         }
 
         /// <summary>
@@ -120,10 +116,8 @@ namespace MeshSlicer
         {
             var bounds = sprite.bounds;
             var pivot = sprite.pivot;
-            var pivotVector = new Vector2(pivot.x / bounds.size.x / sprite.pixelsPerUnit,
-                                          pivot.y / bounds.size.y / sprite.pixelsPerUnit) - new Vector2(0.5f, 0.5f);
-
-            return pivotVector;
+            return new Vector2(pivot.x / bounds.size.x / sprite.pixelsPerUnit,
+                               pivot.y / bounds.size.y / sprite.pixelsPerUnit) - new Vector2(0.5f, 0.5f);
         }
     }
 }
