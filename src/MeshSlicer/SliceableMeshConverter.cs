@@ -55,7 +55,7 @@ namespace MeshSlicer
             float maxX = float.MinValue;
             float minX = float.MaxValue;
             float maxY = float.MinValue;
-            float minY = float.MaxValue;;
+            float minY = float.MaxValue;
 
             for (int i = 0; i < polygonPoints.Length; i++)
             {
