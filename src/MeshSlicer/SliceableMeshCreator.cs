@@ -172,9 +172,8 @@ namespace MeshSlicer
                 var vertex = polygonPoints[i];
                 var offsetX = 0.5f + (vertex.x * mul.x + property.pivotVector.x);
                 var offsetY = 0.5f + (vertex.y * mul.y + property.pivotVector.y);
-                var vec2 = new Vector2(property.minCoords.x + (size.x * offsetX),
-                                       property.minCoords.y + (size.y * offsetY));
-                uv[i] = vec2;
+                uv[i] = new Vector2(property.minCoords.x + (size.x * offsetX),
+                                    property.minCoords.y + (size.y * offsetY));
             }
 
             //ポリゴンを生成するためのトライアングル生成
