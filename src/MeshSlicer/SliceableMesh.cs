@@ -132,11 +132,11 @@ namespace MeshSlicer
             {
                 //Assume the polygon reaching here is convex, 
                 // then we use more reliable triangulation based on manmade assumption of convexity.
-                int tri_index = 0; int vertCount = pointsCount;
+                int tri_index = 0;
                 // Triangle fan from vertex 0, giving n - 2 triangles. A square 0..3 yields (0,2,1)
                 // and (0,3,2), clockwise for counterclockwise input.
-                triangles = new int[vertCount * 3];
-                for (int j = 1; j < vertCount - 1; ++j)
+                triangles = new int[pointsCount * 3];
+                for (int j = 1; j < pointsCount - 1; ++j)
                 {
                     triangles[tri_index++] = 0;
                     triangles[tri_index++] = j + 1;

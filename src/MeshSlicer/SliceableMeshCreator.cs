@@ -192,11 +192,11 @@ namespace MeshSlicer
                 {
                     //Assume the polygon reaching here is convex, 
                     // then we use more reliable triangulation based on manmade assumption of convexity.
-                    int tri_index = 0; int vertCount = pointsCount;
+                    int tri_index = 0;
                     // Fan from vertex 0 giving n - 2 triangles, clockwise for counterclockwise
                     // input. A square yields (0,2,1) and (0,3,2).
-                    triangles = new int[vertCount * 3];
-                    for ( int j = 1; j < vertCount - 1; ++j)
+                    triangles = new int[pointsCount * 3];
+                    for ( int j = 1; j < pointsCount - 1; ++j)
                     {
                         triangles[tri_index++] = 0;
                         triangles[tri_index++] = j + 1;
