@@ -15,7 +15,7 @@ namespace MeshSlicer
         /// overlap. Returned polygons hold copied positions, not these nodes.
         /// </summary>
         private static List<LinkedPolygonPoint> polygonPointList         = new List<LinkedPolygonPoint>();
-        private static List<LinkedPolygonPoint> polygonCardinalPointList = new List<LinkedPolygonPoint>();
+        private static List<LinkedPolygonPoint> polygonCrossingPointList = new List<LinkedPolygonPoint>();
 
         /// <summary>
         ///  カットを行う
@@ -29,7 +29,7 @@ namespace MeshSlicer
             CreatePolygonPointList(polygon, branchLine);
 
             // カット位置にある線に沿った位置の順に交点ポイントのリストを並び変える
-            SortCardinalPointList(branchLine);
+            SortCrossingPointList(branchLine);
 
             // ポリゴンを分割する
             SplitPolygon();
@@ -41,7 +41,7 @@ namespace MeshSlicer
         private static void CreatePolygonPointList(Polygon polygon, Line branchLine)
         {
             polygonPointList.Clear();
-            polygonCardinalPointList.Clear();
+            polygonCrossingPointList.Clear();
 
             for (int i = 0; i < polygon.points.Count; i++)
             {
@@ -56,7 +56,7 @@ namespace MeshSlicer
                 // this edge.
                 if (startSide == LineSide.On)
                 {
-                    polygonCardinalPointList.Add(edgePoint);
+                    polygonCrossingPointList.Add(edgePoint);
                 }
                 else if (startSide != endSide && endSide != LineSide.On)
                 {
@@ -76,7 +76,7 @@ namespace MeshSlicer
                     {
                         LinkedPolygonPoint intersectPoint = new LinkedPolygonPoint(intersectionPoint, LineSide.On);
                         polygonPointList.Add(intersectPoint);
-                        polygonCardinalPointList.Add(intersectPoint);
+                        polygonCrossingPointList.Add(intersectPoint);
                     }
                 }
             }
@@ -140,9 +140,9 @@ namespace MeshSlicer
         /// <summary>
         /// カットする直線に沿って, 始点側から順に交点を並び替える
         /// </summary>
-        private static void SortCardinalPointList(Line line)
+        private static void SortCrossingPointList(Line line)
         {
-            polygonCardinalPointList.Sort(delegate(LinkedPolygonPoint edgeA, LinkedPolygonPoint edgeB)
+            polygonCrossingPointList.Sort(delegate(LinkedPolygonPoint edgeA, LinkedPolygonPoint edgeB)
             {
                 float distA = CalcSignedDistance(line, edgeA.position);
                 float distB = CalcSignedDistance(line, edgeB.position);
@@ -156,9 +156,9 @@ namespace MeshSlicer
             
             // All crossings lie on the cut line and are sorted, so this distance from element 0
             // grows with list position. Element 0 is not assigned.
-            for (int i = 1; i < polygonCardinalPointList.Count; i++)
+            for (int i = 1; i < polygonCrossingPointList.Count; i++)
             {
-                polygonCardinalPointList[i].distanceOnBranchLine = (polygonCardinalPointList[i].position - polygonCardinalPointList[0].position).magnitude;
+                polygonCrossingPointList[i].distanceOnBranchLine = (polygonCrossingPointList[i].position - polygonCrossingPointList[0].position).magnitude;
             }
         }
 
@@ -184,14 +184,14 @@ namespace MeshSlicer
             // i, so each crossing is used once, and a head without a tail is left uncut.
             LinkedPolygonPoint lastConnectPoint = null;
             
-            for (int i = 0; i < polygonCardinalPointList.Count; i++)
+            for (int i = 0; i < polygonCrossingPointList.Count; i++)
             {
                 LinkedPolygonPoint headPoint = lastConnectPoint;
                 lastConnectPoint = null;
 
-                while (headPoint == null && i < polygonCardinalPointList.Count)
+                while (headPoint == null && i < polygonCrossingPointList.Count)
                 {
-                    LinkedPolygonPoint currentPoint = polygonCardinalPointList[i];
+                    LinkedPolygonPoint currentPoint = polygonCrossingPointList[i];
                     LineSide           side         = currentPoint.sliceSide;
                     LineSide           prevSide     = currentPoint.prev.sliceSide;
                     LineSide           nextSide     = currentPoint.next.sliceSide;
@@ -231,12 +231,12 @@ namespace MeshSlicer
                 LinkedPolygonPoint tailPoint = null;
                 while (tailPoint == null)
                 {
-                    if (i >= polygonCardinalPointList.Count)
+                    if (i >= polygonCrossingPointList.Count)
                     {
                         break;
                     }
 
-                    LinkedPolygonPoint point = polygonCardinalPointList[i];
+                    LinkedPolygonPoint point = polygonCrossingPointList[i];
                     LineSide           side     = point.sliceSide;
                     LineSide           prevSide = point.prev.sliceSide;
                     LineSide           nextSide = point.next.sliceSide;
