@@ -1,28 +1,31 @@
-using Wellano;
-using Wellano.AdGeneration;
 using UnityEngine;
 
 namespace Wellano.AdGeneration
 {
-    public static class AdGenerationDef
+    /// <summary>
+    /// Stand-in for the AdGeneration ad network (its SDK does not run here): each show or hide it
+    /// is asked for is only logged.
+    /// </summary>
+    public class AdGeneration : SemiSingletonDomain<AdGenerationBehaviour>, IAdGeneration
     {
-        public const string FILE_NAME_ADGENERATION_SETTINGS   = "AdGenerationSettings";
-        /// <summary>
-        /// Evaluates to "Settings/AdGenerationSettings". Renaming the file constant changes both
-        /// this path and the menu name.
-        /// </summary>
-        public const string PATH_RESOURCES_ADGENERATION_SETTINGS = "Settings/" + FILE_NAME_ADGENERATION_SETTINGS;
-        public const string MENU_NAME_ADGENERATION_SETTINGS = "Wellano Framework/Settings/" + FILE_NAME_ADGENERATION_SETTINGS;
-    }
+        public void ShowTop()
+        {
+            Debug.Log("AdGeneration: show top");
+        }
 
-    public interface IAdGeneration : ISemiSingletonPass
-    {
-        void ShowTop();
+        public void ShowCenter()
+        {
+            Debug.Log("AdGeneration: show center");
+        }
 
-        void ShowCenter();
+        public void ShowBottom()
+        {
+            Debug.Log("AdGeneration: show bottom");
+        }
 
-        void ShowBottom();
-
-        void Hide();
+        public void Hide()
+        {
+            Debug.Log("AdGeneration: hide");
+        }
     }
 }

@@ -1,23 +1,21 @@
-using Wellano;
-using Wellano.TenJin;
 using UnityEngine;
 
 namespace Wellano.TenJin
 {
-    public static class TenJinDef
+    /// <summary>
+    /// Stand-in for the TenJin attribution service (its SDK does not run here): each event it is
+    /// asked to send is only logged.
+    /// </summary>
+    public class TenJin : SemiSingletonDomain<TenJinBehaviour>, ITenJin
     {
-        public const string FILE_NAME_TENJIN_SETTINGS   = "TenJinSettings";
-        /// <summary>
-        /// Evaluates to "Settings/TenJinSettings".
-        /// </summary>
-        public const string PATH_RESOURCES_TENJIN_SETTINGS = "Settings/" + FILE_NAME_TENJIN_SETTINGS;
-        public const string MENU_NAME_TENJIN_SETTINGS = "Wellano Framework/Settings/" + FILE_NAME_TENJIN_SETTINGS;
-    }
+        public void SendEvent(string eventName)
+        {
+            Debug.Log("TenJin: event " + eventName);
+        }
 
-    public interface ITenJin : ISemiSingletonPass
-    {
-        void SendEvent(string eventName);
-
-        void SendEvent(string eventName, int value);
+        public void SendEvent(string eventName, int value)
+        {
+            Debug.Log("TenJin: event " + eventName + " " + value);
+        }
     }
 }

@@ -1,0 +1,23 @@
+using Wellano;
+using Wellano.TenJin;
+using UnityEngine;
+
+namespace Wellano.TenJin
+{
+    public static class TenJinDef
+    {
+        public const string FILE_NAME_TENJIN_SETTINGS   = "TenJinSettings";
+        /// <summary>
+        /// Evaluates to "Settings/TenJinSettings".
+        /// </summary>
+        public const string PATH_RESOURCES_TENJIN_SETTINGS = "Settings/" + FILE_NAME_TENJIN_SETTINGS;
+        public const string MENU_NAME_TENJIN_SETTINGS = "Wellano Framework/Settings/" + FILE_NAME_TENJIN_SETTINGS;
+    }
+
+    public interface ITenJin : ISemiSingletonPass
+    {
+        void SendEvent(string eventName);
+
+        void SendEvent(string eventName, int value);
+    }
+}
