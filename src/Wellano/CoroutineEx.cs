@@ -33,7 +33,7 @@ namespace Wellano
         public void Start()
         {
             // A second Start while the wrapper is live would drive the same instance twice.
-            if (this.coroutineWrapper != null) throw new InvalidOperationException("既にコルーチンはスタートしています.");
+            if (this.coroutineWrapper != null) throw new InvalidOperationException(CoroutineExDef.ERROR_ALREADY_START_COROUTINE);
 
             this.state = CoroutineState.Running;
             this.coroutineWrapper = this.CoroutineWrapper();

@@ -12,11 +12,11 @@ namespace Wellano
 		/// </summary>
 		public void Invoke(Transform transform)
 		{
-			domain.CanvasRoot = transform.Find("Canvas").GetComponent<Canvas>();
+			domain.CanvasRoot = transform.Find(CoreDef.CANVAS_ROOT_GAMEOBJECT_PATH).GetComponent<Canvas>();
 			domain.CanvasScalerRoot = domain.CanvasRoot.GetComponent<CanvasScaler>();
-			domain.ViewArea = transform.Find("Canvas/ViewArea").GetComponent<RectTransform>();
-			domain.ViewAreaAdjustHeight = transform.Find("Canvas/ViewArea/ViewAreaAdjustHeight").GetComponent<RectTransform>();
-			domain.ViewAreaAdjustWidth = transform.Find("Canvas/ViewArea/ViewAreaAdjustHeight/ViewAreaAdjustWidth").GetComponent<RectTransform>();
+			domain.ViewArea = transform.Find(CoreDef.VIEW_AREA_GAMEOBJECT_PATH).GetComponent<RectTransform>();
+			domain.ViewAreaAdjustHeight = transform.Find(CoreDef.VIEW_AREA_HEIGHT_GAMEOBJECT_PATH).GetComponent<RectTransform>();
+			domain.ViewAreaAdjustWidth = transform.Find(CoreDef.VIEW_AREA_WIDTH_GAMEOBJECT_PATH).GetComponent<RectTransform>();
 		}
 	}
 }

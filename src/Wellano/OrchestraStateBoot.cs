@@ -35,13 +35,13 @@ namespace Wellano
         // 設定をロード.
         private void LoadSettings()
         {
-            this.domain.orchestraSettings = Resources.Load<OrchestraSettings>("Settings/OrchestraSettings");
+            this.domain.orchestraSettings = Resources.Load<OrchestraSettings>(CoreDef.PATH_RESOURCES_ORCHESTRA_SETTINGS);
         }
 
         // 全てのコンポジションをロードして名前で登録.
         private void LoadCompositions()
         {
-            foreach (Composition composition in Resources.LoadAll("Compositions/", typeof(Composition)))
+            foreach (Composition composition in Resources.LoadAll(CoreDef.PATH_RESOURCES_COMPOSITIONS_ROOT, typeof(Composition)))
             {
                 // A duplicate asset name throws ArgumentException from Dictionary.Add.
                 this.domain.compositionDict.Add(composition.name, composition);

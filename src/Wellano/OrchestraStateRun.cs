@@ -25,7 +25,7 @@ namespace Wellano
         private IEnumerator LoadFirstComposition()
         {
             // A zero fade time makes the first transition happen without a visible fade.
-            this.domain.Get<UConductor>().RequestChangeComposition("Boot", 0f);
+            this.domain.Get<UConductor>().RequestChangeComposition(CoreDef.FIRST_COMPOSITION_NAME, 0f);
             yield return new WaitUntil(() => this.domain.loadingCompositionState == LoadingCompositionState.Loaded);
             // The splash is destroyed only after every scene of the first composition is loaded
             // and notified.

@@ -17,7 +17,7 @@ namespace Wellano
 		private IEnumerator InvokeInternal(string compositionName)
 		{
 			yield return new WaitUntil(() => Core.Get<Orchestra>().loadingCompositionState == LoadingCompositionState.Ready);
-			Core.Get<Orchestra>().Get<UConductor>().RequestChangeComposition(compositionName, 0.16f);
+			Core.Get<Orchestra>().Get<UConductor>().RequestChangeComposition(compositionName, CoreDef.DEFAULT_FADE_TIME);
 		}
 	}
 }

@@ -19,7 +19,7 @@ namespace Wellano
         }
 
         // コンポジションの遷移をリクエストする.
-        public void RequestChangeComposition(string compositionName, float fadeTime = 0.16f)
+        public void RequestChangeComposition(string compositionName, float fadeTime = CoreDef.DEFAULT_FADE_TIME)
         {
             if (domain.loadingCompositionState != LoadingCompositionState.Ready)
             {

@@ -41,7 +41,7 @@ namespace Wellano
         {
             // Above 1.78, roughly 16:9, the screen is treated as all-screen, for example 2.17 →
             // AllScreenDisplay_Android; 1920/1080 = 1.777 stays Normal.
-            if (this.domain.screenRatio > 1.78f)
+            if (this.domain.screenRatio > CoreDef.OVER_FULL_HD_SCREEN_RATIO)
             {
                 this.domain.resolutionCategory = ResolutionCategory.AllScreenDisplay_Android;
             }

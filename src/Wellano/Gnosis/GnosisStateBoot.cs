@@ -10,7 +10,7 @@ namespace Wellano.Gnosis
 			domain.recognizer = new Recognizer ();
 
 			// Six slots, one per GestureType in the switch below; the count must match the enum.
-			domain.gestures = new Gesture[6][];
+			domain.gestures = new Gesture[(int)GestureType.Max][];
 			SetupGenstures ();
 
 			domain.touchInput = new TouchInput (domain.recognizer);

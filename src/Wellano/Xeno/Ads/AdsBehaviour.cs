@@ -23,7 +23,7 @@ namespace Wellano.Xeno.Ads
 
             // AdsSettings
             domain.adsSettings = Core.Get<IDrive>().Get<ULoad>()
-                .LoadFromResources<AdsSettings>("Settings/AdsSettings");
+                .LoadFromResources<AdsSettings>(AdsDef.PATH_RESOURCES_ADS_SETTINGS);
             yield return domain.adsSettings.WaitReady();
         }
 

@@ -54,7 +54,7 @@ namespace Wellano.Xeno.Ads
         {
             if(bannerView == null)
             {
-                throw new System.InvalidOperationException("Banner が存在しない状態で表示非表示を変更しようとしました.");
+                throw new System.InvalidOperationException(AdsDef.ERROR_SET_VISIBLE_WITHOUT_BANNER);
             }
 
             if (AdStateCurrent == AdState.Ready)
@@ -76,7 +76,7 @@ namespace Wellano.Xeno.Ads
         {
             if (bannerView == null)
             {
-                throw new System.InvalidOperationException("Banner が存在しない状態で表示非表示を変更しようとしました.");
+                throw new System.InvalidOperationException(AdsDef.ERROR_SET_VISIBLE_WITHOUT_BANNER);
             }
 
             // `Hide`の開始時インスタンスがある = `Show`開始中に`Hide`が呼ばれた可能性がある

@@ -18,7 +18,7 @@ namespace Wellano.Xeno.Ads
         /// Ends when the state is Ready or after waitTime seconds of unscaled time, so it also runs
         /// while the game is paused. The caller must check which of the two happened.
         /// </summary>
-        public virtual CustomYieldInstruction WaitReady(float waitTime = 3f)
+        public virtual CustomYieldInstruction WaitReady(float waitTime = AdsDef.ADMOB_INTERSTITIAL_WAIT_TIME)
         {
             var startTime = Time.unscaledTime;
             return new WaitUntil(() => AdStateCurrent == AdState.Ready || Time.unscaledTime - startTime >= waitTime);
@@ -59,15 +59,15 @@ namespace Wellano.Xeno.Ads
         /// </summary>
         protected virtual void OnLeaveApplicationWhenAdsClick()
         {
-            if (PlayerPrefs.HasKey("num_click_interstitial"))
+            if (PlayerPrefs.HasKey(AdsDef.KEY_NUM_CLICK_INTERSTITIAL))
             {
-                int num = PlayerPrefs.GetInt("num_click_interstitial");
+                int num = PlayerPrefs.GetInt(AdsDef.KEY_NUM_CLICK_INTERSTITIAL);
                 num++;
-                PlayerPrefs.SetInt("num_click_interstitial", num);
+                PlayerPrefs.SetInt(AdsDef.KEY_NUM_CLICK_INTERSTITIAL, num);
             }
             else
             {
-                PlayerPrefs.SetInt("num_click_interstitial", 1);
+                PlayerPrefs.SetInt(AdsDef.KEY_NUM_CLICK_INTERSTITIAL, 1);
             }
             PlayerPrefs.Save();
 

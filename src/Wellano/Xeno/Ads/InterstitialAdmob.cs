@@ -66,7 +66,7 @@ namespace Wellano.Xeno.Ads
         {
             if(interstitial == null)
             {
-                throw new System.InvalidOperationException("Banner が存在しない状態で表示非表示を変更しようとしました.");
+                throw new System.InvalidOperationException(AdsDef.ERROR_SET_VISIBLE_WITHOUT_BANNER);
             }
             
             if(AdStateCurrent == AdState.Ready)
