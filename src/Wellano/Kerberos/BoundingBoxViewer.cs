@@ -9,14 +9,14 @@ namespace Wellano.Kerberos
         private void OnDrawGizmos()
         {
             //MeshFilter
-            MeshFilter sharedMesh = GetComponent<MeshFilter>();
+            MeshFilter meshFilter = GetComponent<MeshFilter>();
             // A MeshFilter can exist without an assigned mesh, so both checks are needed.
-            if (sharedMesh != null && sharedMesh.sharedMesh != null)
+            if (meshFilter != null && meshFilter.sharedMesh != null)
             {
                 // Update Mesh bounds
-                sharedMesh.sharedMesh.RecalculateBounds();
+                meshFilter.sharedMesh.RecalculateBounds();
 
-                ViewAABB(sharedMesh.sharedMesh.bounds);
+                ViewAABB(meshFilter.sharedMesh.bounds);
             }
 
             //Sprite
