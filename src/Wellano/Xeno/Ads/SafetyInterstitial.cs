@@ -35,13 +35,13 @@ namespace Wellano.Xeno.Ads
             Core.Get<Orchestra>().Behaviour.touchBlocker.Enable();
 
             var ads = Core.Get<IAds>();
-            var i = ads.Get<IInterstitial>();
+            var interstitial = ads.Get<IInterstitial>();
             {
-                i.Show();
+                interstitial.Show();
                 // Waits until the ad reports Closed or Failed. Load runs after that, since it only
                 // reloads from the None, Failed or Closed states.
-                yield return i.WaitClosed();
-                i.Load();
+                yield return interstitial.WaitClosed();
+                interstitial.Load();
             }
             onComplete.SafeInvoke();
 
