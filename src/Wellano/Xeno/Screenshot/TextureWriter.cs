@@ -9,18 +9,18 @@ namespace Wellano.Xeno.Screenshot
         public static string FilePath { private set; get; }
         public static SaveState CurrentSaveState { private set; get; }
 
-        private static AndroidJavaClass obj;
+        private static AndroidJavaClass saveToGallery;
         private static AndroidJavaObject context;
 
         /// <summary>
-        /// obj and context are set only on Android, so Save must only run there; otherwise
+        /// saveToGallery and context are set only on Android, so Save must only run there; otherwise
         /// CallStatic is made on null.
         /// </summary>
         static TextureWriter()
         {
             if (Application.platform == RuntimePlatform.Android)
             {
-                obj = new AndroidJavaClass("com.soygames.savetogallery.SaveToGallery");
+                saveToGallery = new AndroidJavaClass("com.soygames.savetogallery.SaveToGallery");
                 var unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
                 context = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
             }
@@ -67,7 +67,7 @@ namespace Wellano.Xeno.Screenshot
                 }
                 else
                 {
-                    CurrentSaveState = (SaveState)obj.CallStatic<int>("addImageToGallery", context, path);
+                    CurrentSaveState = (SaveState)saveToGallery.CallStatic<int>("addImageToGallery", context, path);
                 }
                 yield return new WaitForSeconds(0.5f);
             }
