@@ -12,7 +12,7 @@ namespace Wellano.Xeno.Firebase
     /// </summary>
     public abstract class SendEvent : UnitUseCase<Analytics>
     {
-        public abstract SendEvent AddParameter(string parameterType, string itemName);
+        public abstract SendEvent AddParameter(string parameterName, string parameterValue);
 
         public abstract void Send(string eventName);
 

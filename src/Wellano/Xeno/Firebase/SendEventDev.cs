@@ -7,7 +7,7 @@ namespace Wellano.Xeno.Firebase
     /// </summary>
     public class SendEventDev : SendEvent
     {
-        public override SendEvent AddParameter(string parameterType, string itemName)
+        public override SendEvent AddParameter(string parameterName, string parameterValue)
         {
             return this;
         }

@@ -13,9 +13,9 @@ namespace Wellano.Xeno.Firebase
         /// </summary>
         public List<Parameter> parameterList = new List<Parameter>();
 
-        public override SendEvent AddParameter(string parameterType, string itemName)
+        public override SendEvent AddParameter(string parameterName, string parameterValue)
         {
-            parameterList.Add(new Parameter(parameterType, itemName));
+            parameterList.Add(new Parameter(parameterName, parameterValue));
             return this;
         }
 
