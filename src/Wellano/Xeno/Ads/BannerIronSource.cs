@@ -19,7 +19,7 @@ namespace Wellano.Xeno.Ads
             {
                 OnLoaded();
             };
-            IronSourceEvents.onBannerAdLoadFailedEvent += (IronSourceError obj) =>
+            IronSourceEvents.onBannerAdLoadFailedEvent += (IronSourceError error) =>
             {
                 OnFailedToLoad();
             };

@@ -16,11 +16,11 @@ namespace Wellano.Xeno.Ads
             {
                 OnLoaded();
             };
-            IronSourceEvents.onInterstitialAdLoadFailedEvent += (IronSourceError obj) =>
+            IronSourceEvents.onInterstitialAdLoadFailedEvent += (IronSourceError error) =>
             {
                 OnFailedToLoad();
             };
-            IronSourceEvents.onInterstitialAdShowFailedEvent += (IronSourceError obj) =>
+            IronSourceEvents.onInterstitialAdShowFailedEvent += (IronSourceError error) =>
             {
                 OnFailedToLoad();
             };

@@ -27,7 +27,7 @@ namespace Wellano.Xeno.Ads
                     OnFailedToLoad();
                 }
             };
-            IronSourceEvents.onRewardedVideoAdShowFailedEvent += (IronSourceError obj) =>
+            IronSourceEvents.onRewardedVideoAdShowFailedEvent += (IronSourceError error) =>
             {
                 OnFailedToLoad();
             };
