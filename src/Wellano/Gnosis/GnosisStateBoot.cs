@@ -11,7 +11,7 @@ namespace Wellano.Gnosis
 
 			// Six slots, one per GestureType in the switch below; the count must match the enum.
 			domain.gestures = new Gesture[(int)GestureType.Max][];
-			SetupGenstures ();
+			SetupGestures ();
 
 			domain.touchInput = new TouchInput (domain.recognizer);
 			domain.mouseInput = new MouseInput (domain.recognizer);
@@ -21,7 +21,7 @@ namespace Wellano.Gnosis
 		{
 		}
 
-		protected void SetupGenstures ()
+		protected void SetupGestures ()
 		{
 			// Second dimension is the finger count index, so Press supports 0 to 3 and Release 0
 			// to 1.
