@@ -155,9 +155,7 @@ namespace Wellano
 
 		public T Get<T>() where T : class, ISemiSingletonPass
 		{
-			// Routes through object because T is constrained to ISemiSingletonPass, not to the
-			// domain interface.
-			return (T)(object)SearchDomain(typeof(T));
+			return (T)SearchDomain(typeof(T));
 		}
 
 

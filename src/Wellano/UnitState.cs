@@ -7,7 +7,7 @@ namespace Wellano
     {
         public void SetDomain(IUnitDomain domain)
         {
-            this.domain = (T)((object)domain);
+            this.domain = (T)domain;
         }
 
         public abstract void Enter();

@@ -7,7 +7,7 @@ namespace Wellano
     {
         public virtual void Enter(IUnitDomain domain)
         {
-            this.domain = (T)((object)domain);
+            this.domain = (T)domain;
         }
 
         public virtual void Exit()
