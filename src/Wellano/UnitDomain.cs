@@ -46,9 +46,7 @@ namespace Wellano
 				throw new InvalidOperationException("1 フレームで複数回状態を変更しようとしています。");
 			}
 
-			TS state = new TS();
-
-			nextState = state;
+			nextState = new TS();
 			nextState.SetDomain(this);
 		}
 

@@ -220,8 +220,7 @@ namespace Wellano.Gnosis
 					break;
 				case TouchPhase.Moved:
 					if (isToucherExists) {
-						var toucherPhase = toucher.phase;
-						if (toucherPhase != TouchPhase.Canceled) {
+						if (toucher.phase != TouchPhase.Canceled) {
 							toucher.pointer.ScreenPosition = touch.position;
 							recognizer.MovedPointer (toucher.pointer);
 						}
@@ -238,8 +237,7 @@ namespace Wellano.Gnosis
 						// Began in the same frame.
 						toucherDict.Remove (touch.fingerId);
 
-						var toucherPhase = toucher.phase;
-						if (toucherPhase != TouchPhase.Canceled) {
+						if (toucher.phase != TouchPhase.Canceled) {
 							DeletePointer (toucher.pointer);
 						}
 					} else {
@@ -254,8 +252,7 @@ namespace Wellano.Gnosis
 					if (isToucherExists) {
 						toucherDict.Remove (touch.fingerId);
 
-						var toucherPhase = toucher.phase;
-						if (toucherPhase != TouchPhase.Canceled) {
+						if (toucher.phase != TouchPhase.Canceled) {
 							CancelPointer (toucher.pointer);
 						}
 					} else {
