@@ -11,8 +11,8 @@ namespace Wellano.Xeno.Ads
         /// </summary>
         public override void Construct()
         {
-            var value = domain.adsSettings.Value;
-            switch (value.adMediaBanner)
+            var settings = domain.adsSettings.Value;
+            switch (settings.adMediaBanner)
             {
                 case AdMedia.Admob:
                     domain.Add<IBanner, BannerAdmob>();
@@ -22,7 +22,7 @@ namespace Wellano.Xeno.Ads
                     break;
             }
 
-            if (value.adMediaBanner != AdMedia.None)
+            if (settings.adMediaBanner != AdMedia.None)
             {
                 if(!domain.Has<IBanner>())
                 {

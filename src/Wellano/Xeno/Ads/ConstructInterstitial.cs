@@ -11,8 +11,8 @@ namespace Wellano.Xeno.Ads
         /// </summary>
         public override void Construct()
         {
-            var value = domain.adsSettings.Value;
-            switch (value.adMediaInterstitial)
+            var settings = domain.adsSettings.Value;
+            switch (settings.adMediaInterstitial)
             {
                 case AdMedia.Admob:
                     domain.Add<IInterstitial, InterstitialAdmob>();
@@ -22,7 +22,7 @@ namespace Wellano.Xeno.Ads
                     break;
             }
 
-            if (value.adMediaInterstitial != AdMedia.None)
+            if (settings.adMediaInterstitial != AdMedia.None)
             {
                 if(!domain.Has<IInterstitial>())
                 {

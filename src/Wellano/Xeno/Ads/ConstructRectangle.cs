@@ -11,15 +11,15 @@ namespace Wellano.Xeno.Ads
         /// </summary>
         public override void Construct()
         {
-            var value = domain.adsSettings.Value;
-            switch (value.adMediaRectangle)
+            var settings = domain.adsSettings.Value;
+            switch (settings.adMediaRectangle)
             {
                 case AdMedia.Admob:
                     domain.Add<IRectangle, RectangleAdmob>();
                     break;
             }
 
-            if (value.adMediaRectangle != AdMedia.None)
+            if (settings.adMediaRectangle != AdMedia.None)
             {
                 if(!domain.Has<IRectangle>())
                 {

@@ -11,8 +11,8 @@ namespace Wellano.Xeno.Ads
         /// </summary>
         public override void Construct()
         {
-            var value = domain.adsSettings.Value;
-            switch (value.adMediaRewardBasedVideo)
+            var settings = domain.adsSettings.Value;
+            switch (settings.adMediaRewardBasedVideo)
             {
                 case AdMedia.Admob:
                     domain.Add<IRewardBasedVideo, RewardBasedVideoAdmob>();
@@ -22,7 +22,7 @@ namespace Wellano.Xeno.Ads
                     break;
             }
 
-            if (value.adMediaRewardBasedVideo != AdMedia.None)
+            if (settings.adMediaRewardBasedVideo != AdMedia.None)
             {
                 if(!domain.Has<IRewardBasedVideo>())
                 {
