@@ -61,9 +61,9 @@ namespace Wellano.Xeno.Ads
         {
             if (PlayerPrefs.HasKey(AdsDef.KEY_NUM_CLICK_INTERSTITIAL))
             {
-                int num = PlayerPrefs.GetInt(AdsDef.KEY_NUM_CLICK_INTERSTITIAL);
-                num++;
-                PlayerPrefs.SetInt(AdsDef.KEY_NUM_CLICK_INTERSTITIAL, num);
+                int numClick = PlayerPrefs.GetInt(AdsDef.KEY_NUM_CLICK_INTERSTITIAL);
+                numClick++;
+                PlayerPrefs.SetInt(AdsDef.KEY_NUM_CLICK_INTERSTITIAL, numClick);
             }
             else
             {
