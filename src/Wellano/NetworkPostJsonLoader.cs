@@ -18,12 +18,12 @@ namespace Wellano
             postData = Encoding.UTF8.GetBytes(requestJson);
         }
 
-        protected string protocol = "POST";
+        protected string method = "POST";
         protected string contentType = "application/json";
 
         public override IEnumerator Load(string URL)
         {
-            UnityWebRequest request = new UnityWebRequest(URL, protocol);
+            UnityWebRequest request = new UnityWebRequest(URL, method);
             request.uploadHandler = new UploadHandlerRaw(postData);
             request.downloadHandler = new DownloadHandlerBuffer();
 
