@@ -53,7 +53,7 @@ namespace Kitte
         private void OnGo()
         {
             var change = Core.Get<IOrchestra>().Get<UConductor>();
-            change.RequestChangeComposition("Skin", 0.16f);
+            change.RequestChangeComposition("Skin", CoreDef.DEFAULT_FADE_TIME);
 
             OnClose();
         }

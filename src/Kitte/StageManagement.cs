@@ -77,19 +77,19 @@ namespace Kitte
             // through, and the game type picks the scene: Cut maps to ReduceGame.
             if (withTutorial && SelectedStageIndex == 0)
             {
-                Core.Get<IOrchestra>().Get<UConductor>().RequestChangeComposition("NormalGameWithTutorial", 0.16f);
+                Core.Get<IOrchestra>().Get<UConductor>().RequestChangeComposition("NormalGameWithTutorial", CoreDef.DEFAULT_FADE_TIME);
             }
             else if(withTutorial && SelectedStageIndex == 18)
             {
-                Core.Get<IOrchestra>().Get<UConductor>().RequestChangeComposition("ReduceGameWithTutorial", 0.16f);
+                Core.Get<IOrchestra>().Get<UConductor>().RequestChangeComposition("ReduceGameWithTutorial", CoreDef.DEFAULT_FADE_TIME);
             }
             else if(SelectedStage.settings.gameType == GameType.Cut)
             {
-                Core.Get<IOrchestra>().Get<UConductor>().RequestChangeComposition("ReduceGame", 0.16f);
+                Core.Get<IOrchestra>().Get<UConductor>().RequestChangeComposition("ReduceGame", CoreDef.DEFAULT_FADE_TIME);
             }
             else
             {
-                Core.Get<IOrchestra>().Get<UConductor>().RequestChangeComposition("NormalGame", 0.16f);
+                Core.Get<IOrchestra>().Get<UConductor>().RequestChangeComposition("NormalGame", CoreDef.DEFAULT_FADE_TIME);
             }
         }
 
@@ -132,7 +132,7 @@ namespace Kitte
             }
             else
             {
-                Core.Get<IOrchestra>().Get<UConductor>().RequestChangeComposition("Top", 0.16f);
+                Core.Get<IOrchestra>().Get<UConductor>().RequestChangeComposition("Top", CoreDef.DEFAULT_FADE_TIME);
             }
         }
 

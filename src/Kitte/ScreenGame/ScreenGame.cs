@@ -316,7 +316,7 @@ namespace Kitte.ScreenGame {
 
         private void GoBack() {
 
-            Core.Get<IOrchestra>().Get<UConductor>().RequestChangeComposition("Top", 0.16f);
+            Core.Get<IOrchestra>().Get<UConductor>().RequestChangeComposition("Top", CoreDef.DEFAULT_FADE_TIME);
 
         }
 
@@ -346,7 +346,7 @@ namespace Kitte.ScreenGame {
 
                 // Go to result screen
 
-                Core.Get<IOrchestra>().Get<UConductor>().RequestChangeComposition("Result", 0.16f);
+                Core.Get<IOrchestra>().Get<UConductor>().RequestChangeComposition("Result", CoreDef.DEFAULT_FADE_TIME);
 
             } else {
 

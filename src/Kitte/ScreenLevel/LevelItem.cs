@@ -87,7 +87,7 @@ namespace Kitte.ScreenLevel {
         private void Decide() {
 
             Core.GetAO<StageManagement>().SelectedLevel = level;
-            Core.Get<IOrchestra>().Get<UConductor>().RequestChangeComposition("StageSelect", 0.16f);
+            Core.Get<IOrchestra>().Get<UConductor>().RequestChangeComposition("StageSelect", CoreDef.DEFAULT_FADE_TIME);
 
         }
 

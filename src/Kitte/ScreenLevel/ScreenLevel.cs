@@ -80,7 +80,7 @@ namespace Kitte.ScreenLevel {
 
         private void GoBack() {
 
-            Core.Get<IOrchestra>().Get<UConductor>().RequestChangeComposition("Top", 0.16f);
+            Core.Get<IOrchestra>().Get<UConductor>().RequestChangeComposition("Top", CoreDef.DEFAULT_FADE_TIME);
 
         }
 

@@ -172,7 +172,7 @@ namespace Kitte.ScreenResult {
 
         private void GoToStageSelect() {
 
-            Core.Get<IOrchestra>().Get<UConductor>().RequestChangeComposition("Top", 0.16f);
+            Core.Get<IOrchestra>().Get<UConductor>().RequestChangeComposition("Top", CoreDef.DEFAULT_FADE_TIME);
 
         }
 

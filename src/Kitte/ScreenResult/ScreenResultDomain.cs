@@ -46,7 +46,7 @@ namespace Kitte.ScreenResult {
                 // top screen.
                 case GameState.Unknown:
                 default:
-                    Core.Get<IOrchestra>().Get<UConductor>().RequestChangeComposition("Top", 0.16f);
+                    Core.Get<IOrchestra>().Get<UConductor>().RequestChangeComposition("Top", CoreDef.DEFAULT_FADE_TIME);
                     break;
             }
         }

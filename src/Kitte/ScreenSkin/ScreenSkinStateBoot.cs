@@ -150,7 +150,7 @@ namespace Kitte.ScreenSkin
         {
             var orchestra = Core.Get<IOrchestra>();
             // Returns to the title composition with a 0.16 transition.
-            orchestra.Get<UConductor>().RequestChangeComposition("Top", 0.16f);
+            orchestra.Get<UConductor>().RequestChangeComposition("Top", CoreDef.DEFAULT_FADE_TIME);
         }
     }
 }

@@ -85,7 +85,7 @@ namespace Kitte.ScreenStage
 
             // Back returns to the LevelSelect composition, using the same 0.16f argument as the
             // title screen.
-            Core.Get<IOrchestra>().Get<UConductor>().RequestChangeComposition("LevelSelect", 0.16f);
+            Core.Get<IOrchestra>().Get<UConductor>().RequestChangeComposition("LevelSelect", CoreDef.DEFAULT_FADE_TIME);
 
         }
 

@@ -103,14 +103,14 @@ namespace Kitte.ScreenTop
         private void GoSkin()
         {
 
-            Core.Get<IOrchestra>().Get<UConductor>().RequestChangeComposition("Skin", 0.16f);
+            Core.Get<IOrchestra>().Get<UConductor>().RequestChangeComposition("Skin", CoreDef.DEFAULT_FADE_TIME);
 
         }
 
         private void GoSelect()
         {
 
-            Core.Get<IOrchestra>().Get<UConductor>().RequestChangeComposition("LevelSelect", 0.16f);
+            Core.Get<IOrchestra>().Get<UConductor>().RequestChangeComposition("LevelSelect", CoreDef.DEFAULT_FADE_TIME);
 
         }
 
