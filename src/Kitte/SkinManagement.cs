@@ -112,7 +112,7 @@ namespace Kitte
                 case AchievementCategory.ContinuousLogin:
                     // The stored login count must exceed value by one. For example, value 3 needs
                     // max_continuous_login of 4.
-                    if(PlayerPrefs.GetInt("max_continuous_login") >= skin.value + 1)
+                    if(PlayerPrefs.GetInt(CoreDef.PP_KEY_MAX_CONTINUOUS_LOGIN) >= skin.value + 1)
                     {
                         return true;
                     }
