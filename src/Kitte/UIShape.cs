@@ -92,7 +92,7 @@ namespace Kitte
 
             // Indices come in groups of three, one group per triangle. The loop below steps by
             // three.
-            var indeces = MeshSlicerDef.Triangulate(new List<Vector2>(vertices));
+            var indices = MeshSlicerDef.Triangulate(new List<Vector2>(vertices));
             var uvVertices = new Vector2[vertices.Length];
 
             // UVs are normalised to 0..1 over the bounding box. For example, with x from 2 to 6, a
@@ -104,20 +104,20 @@ namespace Kitte
 
             // Each triangle is sent as a quad whose first two corners are the same vertex, so it
             // renders as a single triangle.
-            for (int i = 0; i < indeces.Length; i+=3)
+            for (int i = 0; i < indices.Length; i+=3)
             {
-                a = uvVertices[indeces[i]];
-                b = uvVertices[indeces[i]];
-                c = uvVertices[indeces[i + 1]];
-                d = uvVertices[indeces[i + 2]];
+                a = uvVertices[indices[i]];
+                b = uvVertices[indices[i]];
+                c = uvVertices[indices[i + 1]];
+                d = uvVertices[indices[i + 2]];
 
                 var screenManager = Core.Get<IOrchestra>().Get<UManageScreen>();
                 var screenCamera = screenManager.GetScreenCamera();
 
-                zero = screenManager.WorldToCanvasPoint(screenCamera, vertices[indeces[i]]) * this.size;
-                one = screenManager.WorldToCanvasPoint(screenCamera, vertices[indeces[i]]) * this.size;
-                two = screenManager.WorldToCanvasPoint(screenCamera, vertices[indeces[i + 1]]) * this.size;
-                three = screenManager.WorldToCanvasPoint(screenCamera, vertices[indeces[i + 2]]) * this.size;
+                zero = screenManager.WorldToCanvasPoint(screenCamera, vertices[indices[i]]) * this.size;
+                one = screenManager.WorldToCanvasPoint(screenCamera, vertices[indices[i]]) * this.size;
+                two = screenManager.WorldToCanvasPoint(screenCamera, vertices[indices[i + 1]]) * this.size;
+                three = screenManager.WorldToCanvasPoint(screenCamera, vertices[indices[i + 2]]) * this.size;
 
                 vh.AddUIVertexQuad(SetVbo(new[] { zero, one, two, three }, new[] { a, b, c, d }));
             }

@@ -182,11 +182,11 @@ public class Stage{
 	/// <summary>
 	/// Places a percentage label one decimal long, 2 units in front of the piece's centre.
 	/// </summary>
-	public void CreateAreaRatioText(Transform parent,float areaRaito){
+	public void CreateAreaRatioText(Transform parent,float areaRatio){
 		var text = GameObject.Instantiate(domain.Behaviour.prefabTextAreaRatio);
 		text.transform.SetParent(parent);
 		text.transform.position = parent.GetComponent<MeshRenderer>().bounds.center + new Vector3(0,0,-2);
-		text.GetComponent<TMPro.TextMeshPro>().SetText(areaRaito.ToString("#0.0")+"%");
+		text.GetComponent<TMPro.TextMeshPro>().SetText(areaRatio.ToString("#0.0")+"%");
 	}
 }
 }

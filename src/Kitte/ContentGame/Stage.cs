@@ -204,11 +204,11 @@ public class Stage{
 		return Mathf.Floor((maxRatio-minRatio)*10)/10;
 	}
 
-	private void CreateAreaRatioText(Transform parent,float areaRaito){
+	private void CreateAreaRatioText(Transform parent,float areaRatio){
 		var text = GameObject.Instantiate(domain.Behaviour.prefabTextAreaRatio);
 		text.transform.SetParent(parent);
 		text.transform.position = parent.GetComponent<MeshRenderer>().bounds.center + new Vector3(0,0,-2);
-		text.GetComponent<TextMeshPro>().SetText(areaRaito.ToString("#0.0")+"%");
+		text.GetComponent<TextMeshPro>().SetText(areaRatio.ToString("#0.0")+"%");
 	}
 
 	public void SpreadDebris(){

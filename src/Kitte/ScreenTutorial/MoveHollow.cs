@@ -14,11 +14,11 @@ namespace Kitte.ScreenTutorial
         /// Both axes tween over the same duration. The position is the view-area local point the
         /// caller computes.
         /// </summary>
-        public void Move(Vector2 screenPositon, float duration)
+        public void Move(Vector2 screenPosition, float duration)
         {
             var target = domain.Behaviour.imageHollow.material;
-            target.DOFloat(screenPositon.x, "_HollowX", duration);
-            target.DOFloat(screenPositon.y, "_HollowY", duration);
+            target.DOFloat(screenPosition.x, "_HollowX", duration);
+            target.DOFloat(screenPosition.y, "_HollowY", duration);
         }
 
         public void Scale(float radius, float duration, TweenCallback callback = null)
