@@ -68,26 +68,25 @@ namespace Kitte
             var d = new Vector2(1f, 0f);
 
             Vector2 zero, one, two, three;
-            float top = float.MinValue;
-            float bottom = float.MaxValue;
-            float left = float.MinValue;
-            float right = float.MaxValue;
+            float maxX = float.MinValue;
+            float minX = float.MaxValue;
+            float maxY = float.MinValue;
+            float minY = float.MaxValue;
 
-            // Bounding box of the polygon: top and bottom hold the max and min x, left and right
-            // hold the max and min y.
+            // Bounding box of the polygon.
             for (int i = 0; i < vertices.Length; i++)
             {
                 var vertex = vertices[i];
-                top = Mathf.Max(top, vertex.x);
-                bottom = Mathf.Min(bottom, vertex.x);
-                left = Mathf.Max(left, vertex.y);
-                right = Mathf.Min(right, vertex.y);
+                maxX = Mathf.Max(maxX, vertex.x);
+                minX = Mathf.Min(minX, vertex.x);
+                maxY = Mathf.Max(maxY, vertex.y);
+                minY = Mathf.Min(minY, vertex.y);
             }
 
             var bounds = new Bounds
             {
-                max = new Vector2(top, left),
-                min = new Vector2(bottom, right)
+                max = new Vector2(maxX, maxY),
+                min = new Vector2(minX, minY)
             };
 
             // Indices come in groups of three, one group per triangle. The loop below steps by
