@@ -193,7 +193,7 @@ namespace Kitte.ContentCut
 				for (int i = 0; i < this.cutPositionHistory.Count; i += 2)
 				{
 					infoSlices.Clear();
-					MeshSlicer.MeshSlicer2D.Slice((Vector3)this.cutPositionHistory[i], (Vector3)this.cutPositionHistory[i + 1], true, ref infoSlices);
+					MeshSlicer.MeshSlicer2D.Slice(this.cutPositionHistory[i], this.cutPositionHistory[i + 1], true, ref infoSlices);
 
 					var maxAreaTemp = 0f;
 					GameObject boundGameObject = null;

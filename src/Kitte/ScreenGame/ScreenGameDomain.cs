@@ -79,7 +79,7 @@ namespace Kitte.ScreenGame {
                     int num = stageIndex - levelStartStage;
                     int den = levelEndStage - levelStartStage;
                     // Never used on screen; stage 57 gives 7/25 = 0.28.
-                    float progress = (float)num / (float)den;
+                    float progress = (float)num / den;
 
                     // Setup play zone
 
