@@ -76,10 +76,10 @@ namespace Kitte.ScreenGame {
                     int levelStartStage = levelIndex * 25;
                     int levelEndStage = (levelIndex + 1) * 25;
 
-                    int num = stageIndex - levelStartStage;
-                    int den = levelEndStage - levelStartStage;
+                    int stageInLevel = stageIndex - levelStartStage;
+                    int stagesInLevel = levelEndStage - levelStartStage;
                     // Never used on screen; stage 57 gives 7/25 = 0.28.
-                    float progress = (float)num / den;
+                    float progress = (float)stageInLevel / stagesInLevel;
 
                     // Setup play zone
 

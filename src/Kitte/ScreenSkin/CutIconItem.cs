@@ -126,9 +126,9 @@ namespace Kitte.ScreenSkin
                     // Counts rewarded views per skin under a key built from openEventName. The
                     // counter only rises on reward.
                     var key = "num_watch_movie_" + skin.openEventName;
-                    var num = PlayerPrefs.GetInt(key) + 1;
+                    var count = PlayerPrefs.GetInt(key) + 1;
 
-                    PlayerPrefs.SetInt(key, num);
+                    PlayerPrefs.SetInt(key, count);
 
                     PlayerPrefs.Save();
 
