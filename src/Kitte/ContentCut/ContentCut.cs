@@ -179,12 +179,12 @@ namespace Kitte.ContentCut
 
 				yield return null;
 
-				var cutTimes = this.cutPositionHistory.Count;
+				var pointCount = this.cutPositionHistory.Count;
 
 				// このstageに、切った後の頂点があるので、消す！
-				this.cutPositionHistory.RemoveAt(cutTimes - 1);
+				this.cutPositionHistory.RemoveAt(pointCount - 1);
 				// History holds two points per cut (A, then B).
-				this.cutPositionHistory.RemoveAt(cutTimes - 2);
+				this.cutPositionHistory.RemoveAt(pointCount - 2);
 
 				// 切る位置を算出してリフレッシュ！
 				List<SliceInfo> infoSlices = new List<SliceInfo>();
@@ -196,26 +196,26 @@ namespace Kitte.ContentCut
 					MeshSlicer.MeshSlicer2D.Slice(this.cutPositionHistory[i], this.cutPositionHistory[i + 1], true, ref infoSlices);
 
 					var maxAreaTemp = 0f;
-					GameObject boundGameObject = null;
+					GameObject largestPiece = null;
 					foreach (SliceInfo infoSlice in infoSlices)
-					foreach (GameObject refer in infoSlice.ChildObjects)
+					foreach (GameObject piece in infoSlice.ChildObjects)
 					{
-						var areaTemp = MeshSlicer.MeshSlicerDef.Area(refer.GetComponent<PolygonCollider2D>().points);
+						var areaTemp = MeshSlicer.MeshSlicerDef.Area(piece.GetComponent<PolygonCollider2D>().points);
 						// Strict comparison keeps the first of equally large pieces. Destroy is
 						// deferred to the end of the frame.
 						if (maxAreaTemp < areaTemp)
 						{
 							maxAreaTemp = areaTemp;
-							UnityEngine.Object.Destroy(boundGameObject);
-							boundGameObject = refer;
+							UnityEngine.Object.Destroy(largestPiece);
+							largestPiece = piece;
 						}
 						else
 						{
-							UnityEngine.Object.Destroy(refer);
+							UnityEngine.Object.Destroy(piece);
 						}
 					}
 
-					stage.AddOutline(boundGameObject, boundGameObject.GetComponent<PolygonCollider2D>().points, boundGameObject.GetComponent<SliceableMesh>().property.sliceType);
+					stage.AddOutline(largestPiece, largestPiece.GetComponent<PolygonCollider2D>().points, largestPiece.GetComponent<SliceableMesh>().property.sliceType);
 				
 					yield return null;
 				}
@@ -258,7 +258,7 @@ namespace Kitte.ContentCut
 					return;
 				}
 				
-				GameState nextGameState;
+				GameState followingState;
 
 				// ステート別遷移時の処理
 				switch (score.gameState.Value)
@@ -270,7 +270,7 @@ namespace Kitte.ContentCut
 						break;
 				}
 
-				nextGameState = GameState.None;
+				followingState = GameState.None;
 
 				switch (this.nextGameState)
 				{
@@ -279,7 +279,7 @@ namespace Kitte.ContentCut
 						maxArea = stage.CalcArea();
 						ShowHint();
 						Core.GetAO<StageManagement>().SendEventStartStage();
-						nextGameState = GameState.Play;
+						followingState = GameState.Play;
 						break;
 					case GameState.Play:
 						this.cutter.RegisterTouch();
@@ -295,7 +295,7 @@ namespace Kitte.ContentCut
 				// Current state is written first, then the pending value becomes the follow-up
 				// (None or Play).
 				score.gameState.Value = this.nextGameState;
-				this.nextGameState = nextGameState;
+				this.nextGameState = followingState;
 			}
 
 			/// <summary>
@@ -363,27 +363,27 @@ namespace Kitte.ContentCut
 
 					
 					var maxAreaTemp = 0f;
-					GameObject boundGameObject = null;
+					GameObject largestPiece = null;
 					for (int i = 0; i < infoSlices.Count; i++)
 					{
 						for (int j = 0; j < infoSlices[i].ChildObjects.Count; j++)
 						{
-							GameObject refer = infoSlices[i].ChildObjects[j];
-							var areaTemp = MeshSlicer.MeshSlicerDef.Area(refer.GetComponent<PolygonCollider2D>().points);
+							GameObject piece = infoSlices[i].ChildObjects[j];
+							var areaTemp = MeshSlicer.MeshSlicerDef.Area(piece.GetComponent<PolygonCollider2D>().points);
 							if (maxAreaTemp < areaTemp)
 							{
 								maxAreaTemp = areaTemp;
-								UnityEngine.Object.Destroy(boundGameObject);
-								boundGameObject = refer;
+								UnityEngine.Object.Destroy(largestPiece);
+								largestPiece = piece;
 							}
 							else
 							{
-								UnityEngine.Object.Destroy(refer);
+								UnityEngine.Object.Destroy(piece);
 							}
 						}
 					}
 					
-					stage.AddOutline(boundGameObject, boundGameObject.GetComponent<PolygonCollider2D>().points, boundGameObject.GetComponent<SliceableMesh>().property.sliceType);
+					stage.AddOutline(largestPiece, largestPiece.GetComponent<PolygonCollider2D>().points, largestPiece.GetComponent<SliceableMesh>().property.sliceType);
 
 					// Destroyed pieces are still children until the frame ends, so the check waits
 					// one frame.

@@ -39,9 +39,9 @@ public class ContentGameDomain : ContentDomain<ContentGame>, IUseCutter,IContent
 		// Waits one frame so the destroyed pieces are gone before slicing again.
 		yield return null;
 		// History holds two points per cut, so the last cut is removed as two entries.
-		var lastIndex = cutPositionHistory.Count;
-		cutPositionHistory.RemoveAt(lastIndex-1);
-		cutPositionHistory.RemoveAt(lastIndex-2);
+		var pointCount = cutPositionHistory.Count;
+		cutPositionHistory.RemoveAt(pointCount-1);
+		cutPositionHistory.RemoveAt(pointCount-2);
 		var newSliceInfo = new List<SliceInfo>();
 		for(int i=0;i<cutPositionHistory.Count;i+=2){
 			newSliceInfo.Clear();
@@ -92,7 +92,7 @@ public class ContentGameDomain : ContentDomain<ContentGame>, IUseCutter,IContent
 			cutter.UnregisterTouch();
 		}
 
-		GameState nextToken = GameState.None;
+		GameState followingState = GameState.None;
 		switch (nextGameState)
 		{
 			case GameState.Start:{
@@ -100,7 +100,7 @@ public class ContentGameDomain : ContentDomain<ContentGame>, IUseCutter,IContent
 				currentPieces.Value = CountPieces();
 				ShowHint();
 				Core.GetAO<StageManagement>().SendEventStartStage();
-				nextToken = GameState.Play;
+				followingState = GameState.Play;
 			}break;
 			case GameState.Play:{
 				cutter.RegisterTouch();
@@ -117,7 +117,7 @@ public class ContentGameDomain : ContentDomain<ContentGame>, IUseCutter,IContent
 		}
 
 		scoreKeeping.gameState.Value = nextGameState;
-		nextGameState = nextToken;
+		nextGameState = followingState;
 	}
 
 	/// <summary>
