@@ -220,8 +220,7 @@ namespace Kitte.ContentCut
 					yield return null;
 				}
 
-				var ratio = stage.CalcAreaRatio();
-				this.currentSize.Value = ratio;
+				this.currentSize.Value = stage.CalcAreaRatio();
 			}
 			
 			public void Reset()
@@ -237,8 +236,7 @@ namespace Kitte.ContentCut
 
 				yield return null;
 
-				var ratio = stage.CalcAreaRatio();
-				this.currentSize.Value = ratio;
+				this.currentSize.Value = stage.CalcAreaRatio();
 			}
 
 			/// <summary>
