@@ -64,7 +64,7 @@ namespace Kitte.ScreenTutorial
                 screenTutorial.gameObjectTips[index - 1].SetActive(false);
             }
 
-            domain.Get<MoveHollow>().Scale(radiuses[index], MOVE_ANIMATION_DURATION);
+            domain.Get<MoveHollow>().Scale(radiuses[index], RADIUS_ANIMATION_DURATION);
             domain.Get<MoveHollow>().Move(pos, MOVE_ANIMATION_DURATION);
 
             // Step text id is stepStartId + index, so step texts must be consecutive.
