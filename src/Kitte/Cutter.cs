@@ -84,7 +84,7 @@ namespace Kitte
                 transformCutLinePoints[0].position = new Vector3(cutPoints[0].position.x, cutPoints[0].position.y, transformCutLinePoints[0].position.z);
                 transformCutLinePoints[1].position = new Vector3(cutPoints[1].position.x, cutPoints[1].position.y, transformCutLinePoints[1].position.z);
 
-                if (KitteDef.ExsitIndivisibleShape(cutPoints[0].position, cutPoints[1].position))
+                if (KitteDef.ExistIndivisibleShape(cutPoints[0].position, cutPoints[1].position))
                 {
                     cutLine.startColor = KitteDef.COLOR_INDIVISIBLE_CUT_LINE;
                     cutLine.endColor = KitteDef.COLOR_INDIVISIBLE_CUT_LINE;

@@ -94,7 +94,7 @@ namespace Kitte
         /// the stage data gives their outline; the mesh origin sits at the world origin, so the
         /// shape points are the world points the cutter gives.
         /// </summary>
-        public static bool ExsitIndivisibleShape(Vector2 a, Vector2 b)
+        public static bool ExistIndivisibleShape(Vector2 a, Vector2 b)
         {
             var shapes = Core.GetAO<StageManagement>().SelectedStage.settings.shapes;
             for (int i = 0; i < shapes.Length; i++)

@@ -344,7 +344,7 @@ namespace Kitte.ContentCut
 			public void OnCut(Vector2 positionA, Vector2 positionB)
 			{
 				// Cuts touching an indivisible shape are ignored entirely: no haptics, no history.
-				if (KitteDef.ExsitIndivisibleShape(positionA, positionB))
+				if (KitteDef.ExistIndivisibleShape(positionA, positionB))
 				{
 					return;
 				}

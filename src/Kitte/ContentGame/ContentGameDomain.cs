@@ -155,7 +155,7 @@ public class ContentGameDomain : ContentDomain<ContentGame>, IUseCutter,IContent
 
 		public void OnCut(Vector2 positionA,Vector2 positionB){
 			// 不可分割図形が在れば、描画もカウントも行わない
-			if(KitteDef.ExsitIndivisibleShape(positionA,positionB)){
+			if(KitteDef.ExistIndivisibleShape(positionA,positionB)){
 				return;
 			}
 
