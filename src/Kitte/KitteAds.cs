@@ -13,7 +13,7 @@ namespace Kitte
     /// </summary>
     public class KitteAds : IAddOn
     {
-        DateTime dateTime;
+        DateTime startDateTime;
         bool isStart;
         bool isTrap;
         public IRectangle RectangleTrap { get; private set; }
@@ -44,7 +44,7 @@ namespace Kitte
             if (!isStart)
             {
                 isStart = true;
-                dateTime = DateTime.UtcNow;
+                startDateTime = DateTime.UtcNow;
             }
         }
 
@@ -57,7 +57,7 @@ namespace Kitte
             if (isStart)
             {
                 var time = PlayerPrefs.GetFloat("interstitial_time");
-                PlayerPrefs.SetFloat("interstitial_time", time + (float)(DateTime.UtcNow - dateTime).TotalSeconds);
+                PlayerPrefs.SetFloat("interstitial_time", time + (float)(DateTime.UtcNow - startDateTime).TotalSeconds);
                 PlayerPrefs.Save();
             }
             isStart = false;
