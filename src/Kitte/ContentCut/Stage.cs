@@ -65,7 +65,7 @@ public class Stage{
 		var bound = new Bounds(){max=new Vector2(maxX,maxY),min=new Vector2(minX,minY)};
 		for(int i=0;i<stage.settings.shapes.Length;i++){
 			var shape = stage.settings.shapes[i];
-			var obj = SliceableMeshCreator.Create(
+			var piece = SliceableMeshCreator.Create(
 				new SliceableMeshProperty(){
 					tag=self.tag,
 					layer=self.layer,
@@ -85,16 +85,16 @@ public class Stage{
 				true
 				).gameObject;
 
-			obj.name       = stage.settings.name;
-			obj.transform.parent = self.transform;
-			if(obj.GetComponent<SliceableMesh>().property.sliceType==SliceType.Divisible){
+			piece.name       = stage.settings.name;
+			piece.transform.parent = self.transform;
+			if(piece.GetComponent<SliceableMesh>().property.sliceType==SliceType.Divisible){
 				// Divisible pieces at z -1, indivisible at z -3, so indivisible shapes are drawn
 				// in front.
-				obj.transform.position += new Vector3(0,0,-1);
+				piece.transform.position += new Vector3(0,0,-1);
 			}else{
-				obj.transform.position += new Vector3(0,0,-3);
+				piece.transform.position += new Vector3(0,0,-3);
 			}
-			AddOutline(obj,shape.points,shape.sliceType);
+			AddOutline(piece,shape.points,shape.sliceType);
 		}
 	}
 
@@ -111,12 +111,12 @@ public class Stage{
 		Generate();
 	}
 
-	public void AddOutline(GameObject obj,Vector2[] polygonPoints,Color color){
+	public void AddOutline(GameObject piece,Vector2[] polygonPoints,Color color){
 		for(int i=0;i<polygonPoints.Length;i++){
 			var point0 = polygonPoints[i];
 			// Wrapping the index joins the last point back to the first to close the outline.
 			var point1 = polygonPoints[(i+1)%polygonPoints.Length];
-			var outline = GameObject.Instantiate(domain.Behaviour.prefabOutline,obj.transform);
+			var outline = GameObject.Instantiate(domain.Behaviour.prefabOutline,piece.transform);
 			// Outline sits 1 unit nearer the camera than its piece.
 			TransformPosition.AddPositionZ(outline.transform,-1f);
 			var lineRenderer = outline.GetComponent<LineRenderer>();
@@ -130,7 +130,7 @@ public class Stage{
 	/// <summary>
 	/// Outline colour depends on slice type and comes from the last Generate call.
 	/// </summary>
-	public void AddOutline(GameObject obj,Vector2[] polygonPoints,SliceType sliceType){
+	public void AddOutline(GameObject piece,Vector2[] polygonPoints,SliceType sliceType){
 		Color color;
 		if(sliceType==SliceType.Divisible){
 			color=colorDivisibleOutline;
@@ -142,7 +142,7 @@ public class Stage{
 			var point0 = polygonPoints[i];
 			var point1 = polygonPoints[(i+1)%polygonPoints.Length];
 			
-			var lineRenderer = GameObject.Instantiate(domain.Behaviour.prefabOutline,obj.transform).GetComponent<LineRenderer>();
+			var lineRenderer = GameObject.Instantiate(domain.Behaviour.prefabOutline,piece.transform).GetComponent<LineRenderer>();
 			lineRenderer.startColor  = color;
 			lineRenderer.endColor    = color;
 			lineRenderer.positionCount=2;

@@ -72,7 +72,7 @@ public class Stage{
 		var bound = new Bounds(){max=new Vector2(maxX,maxY),min=new Vector2(minX,minY)};
 		for(int i=0;i<stage.settings.shapes.Length;i++){
 			var shape = stage.settings.shapes[i];
-			var obj = SliceableMeshCreator.Create(
+			var piece = SliceableMeshCreator.Create(
 				new SliceableMeshProperty(){
 					tag=self.tag,
 					layer=self.layer,
@@ -92,16 +92,16 @@ public class Stage{
 				true
 				).gameObject;
 
-			obj.name       = stage.settings.name;
-			obj.transform.parent = self.transform;
-			if(obj.GetComponent<SliceableMesh>().property.sliceType==SliceType.Divisible){
+			piece.name       = stage.settings.name;
+			piece.transform.parent = self.transform;
+			if(piece.GetComponent<SliceableMesh>().property.sliceType==SliceType.Divisible){
 				// Divisible pieces sit at z -1 and indivisible ones at z -3, keeping indivisible
 				// shapes drawn in front of the sliceable ones.
-				obj.transform.position += new Vector3(0,0,-1);
+				piece.transform.position += new Vector3(0,0,-1);
 			}else{
-				obj.transform.position += new Vector3(0,0,-3);
+				piece.transform.position += new Vector3(0,0,-3);
 			}
-			AddOutline(obj,shape.points,shape.sliceType);
+			AddOutline(piece,shape.points,shape.sliceType);
 		}
 	}
 
@@ -122,12 +122,12 @@ public class Stage{
 	/// <summary>
 	/// Draws one two-point line per polygon edge in a fixed colour, used for very small pieces.
 	/// </summary>
-	public void AddOutline(GameObject obj,Vector2[] polygonPoints,Color color){
+	public void AddOutline(GameObject piece,Vector2[] polygonPoints,Color color){
 		for(int i=0;i<polygonPoints.Length;i++){
 			var point0 = polygonPoints[i];
 			// Wrapping the index closes the polygon: the last point is joined back to the first.
 			var point1 = polygonPoints[(i+1)%polygonPoints.Length];
-			var outline = GameObject.Instantiate(domain.Behaviour.prefabOutline,obj.transform);
+			var outline = GameObject.Instantiate(domain.Behaviour.prefabOutline,piece.transform);
 			// Pushes the outline 1 unit nearer the camera than its piece so it is not hidden by
 			// the fill.
 			TransformPosition.AddPositionZ(outline.transform,-1f);
@@ -143,7 +143,7 @@ public class Stage{
 	/// Draws one line per edge, coloured by slice type; colours come from the last Generate call,
 	/// so Generate must run first.
 	/// </summary>
-	public void AddOutline(GameObject obj,Vector2[] polygonPoints,SliceType sliceType){
+	public void AddOutline(GameObject piece,Vector2[] polygonPoints,SliceType sliceType){
 		Color color;
 		if(sliceType==SliceType.Divisible){
 			color=colorDivisibleOutline;
@@ -155,7 +155,7 @@ public class Stage{
 			var point0 = polygonPoints[i];
 			var point1 = polygonPoints[(i+1)%polygonPoints.Length];
 			
-			var lineRenderer = GameObject.Instantiate(domain.Behaviour.prefabOutline,obj.transform).GetComponent<LineRenderer>();
+			var lineRenderer = GameObject.Instantiate(domain.Behaviour.prefabOutline,piece.transform).GetComponent<LineRenderer>();
 			lineRenderer.startColor  = color;
 			lineRenderer.endColor    = color;
 			lineRenderer.positionCount=2;
