@@ -111,8 +111,8 @@ namespace Kitte.ScreenLevel {
                     } else {
                         uiShape.SetGradientShape(currentShape.points, stage.graphicsDivisible.colorTop, stage.graphicsDivisible.colorBottom);
                     }
-                    // SliceType.A shapes are drawn first and the other type last, so the other
-                    // type draws on top.
+                    // Divisible shapes are drawn first and indivisible ones last, so the
+                    // indivisible ones draw on top.
                     newObj.transform.SetAsFirstSibling();
 
                 } else {
