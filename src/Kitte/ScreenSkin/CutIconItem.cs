@@ -62,7 +62,7 @@ namespace Kitte.ScreenSkin
 
                 // The PlayerPrefs key marks the event as already sent, so it fires once per
                 // device. Only HasKey is checked; the stored 0 is never read.
-                if (!StringJumble.IsNullOrEmpty(skin.openEventName) && !PlayerPrefs.HasKey(skin.openEventName))
+                if (!StringCondition.IsNullOrEmpty(skin.openEventName) && !PlayerPrefs.HasKey(skin.openEventName))
                 {
                     
                     UnityEngine.Analytics.AnalyticsEvent.Custom(skin.openEventName);
@@ -149,7 +149,7 @@ namespace Kitte.ScreenSkin
         private void DecideSkin()
         {
 
-            if (!StringJumble.IsNullOrEmpty(skin.useEventName))
+            if (!StringCondition.IsNullOrEmpty(skin.useEventName))
             {
                 UnityEngine.Analytics.AnalyticsEvent.Custom(skin.useEventName);
             }

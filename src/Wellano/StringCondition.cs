@@ -1,6 +1,6 @@
 namespace Wellano
 {
-    public static class StringJumble
+    public static class StringCondition
     {
         public static bool IsNullOrEmpty(this string text)
         {
