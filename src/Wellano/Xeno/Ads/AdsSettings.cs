@@ -6,7 +6,7 @@ namespace Wellano.Xeno.Ads
     /// <summary>
     /// Per-network ad configuration, loaded from Resources at Settings/AdsSettings.
     /// </summary>
-    [CreateAssetMenu(fileName = "AdsSettings", menuName = "Wellano Framework/Settings/AdsSettings")]
+    [CreateAssetMenu(fileName = AdsDef.FILE_NAME_ADS_SETTINGS, menuName = AdsDef.MENU_NAME_ADS_SETTINGS)]
     public class AdsSettings : ScriptableObject
     {
         [Header("Admob")]
