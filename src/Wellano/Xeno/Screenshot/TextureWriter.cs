@@ -28,8 +28,8 @@ namespace Wellano.Xeno.Screenshot
 
         public static IEnumerator Save(Texture2D texture, string fileName, ImageType imageType)
         {
-            var bytes = default(byte[]);
-            var suffix = default(string);
+            byte[] bytes;
+            string suffix;
             if (imageType == ImageType.PNG)
             {
                 bytes = texture.EncodeToPNG();
