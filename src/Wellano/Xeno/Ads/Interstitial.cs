@@ -27,7 +27,7 @@ namespace Wellano.Xeno.Ads
         /// <summary>
         /// Waits for closed, or for a load or show that failed.
         /// </summary>
-        /// <returns>The for closed.</returns>
+        /// <returns>An instruction that ends once the ad is closed or has failed.</returns>
         public virtual CustomYieldInstruction WaitClosed()
         {
             return new WaitUntil(() => AdStateCurrent == AdState.Closed || AdStateCurrent == AdState.Failed);
