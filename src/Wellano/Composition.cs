@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Wellano
 {
-    [CreateAssetMenu(fileName = "Composition", menuName = "Wellano Framework/Compositions/Composition")]
+    [CreateAssetMenu(fileName = CoreDef.FILE_NAME_COMPOSITION, menuName = CoreDef.MENU_NAME_COMPOSITION)]
     public class Composition : ScriptableObject
     {
         /// <summary>

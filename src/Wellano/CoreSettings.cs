@@ -5,7 +5,7 @@ namespace Wellano
     /// <summary>
     /// Application Settings
     /// </summary>
-    [CreateAssetMenu(fileName = "CoreSettings", menuName = "Wellano Framework/Settings/CoreSettings")]
+    [CreateAssetMenu(fileName = CoreDef.FILE_NAME_WELLANO_SETTINGS, menuName = CoreDef.MENU_NAME_WELLANO_SETTINGS)]
     public class CoreSettings : ScriptableObject
     {
         /// <summary>

@@ -6,7 +6,7 @@ namespace Wellano
     /// Loaded at boot from Resources path "Settings/OrchestraSettings", so the asset must live
     /// there under that name.
     /// </summary>
-    [CreateAssetMenu(fileName = "OrchestraSettings", menuName = "Wellano Framework/Settings/OrchestraSettings")]
+    [CreateAssetMenu(fileName = CoreDef.FILE_NAME_ORCHESTRA_SETTINGS, menuName = CoreDef.MENU_NAME_ORCHESTRA_SETTINGS)]
     public class OrchestraSettings : ScriptableObject
     {
         [Header("Conductor")]
