@@ -8,6 +8,6 @@ namespace Wellano.Cosmos
         /// <summary>
         /// The trailing slash lets submenu names be appended directly.
         /// </summary>
-        public const string MENU_NAME_COSMOS_ROOT = "Wellano Framework/" + "Cosmos/";
+        public const string MENU_NAME_COSMOS_ROOT = CoreDef.MENU_NAME_ROOT + "Cosmos/";
     }
 }

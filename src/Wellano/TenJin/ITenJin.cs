@@ -10,8 +10,8 @@ namespace Wellano.TenJin
         /// <summary>
         /// Evaluates to "Settings/TenJinSettings".
         /// </summary>
-        public const string PATH_RESOURCES_TENJIN_SETTINGS = "Settings/" + FILE_NAME_TENJIN_SETTINGS;
-        public const string MENU_NAME_TENJIN_SETTINGS = "Wellano Framework/Settings/" + FILE_NAME_TENJIN_SETTINGS;
+        public const string PATH_RESOURCES_TENJIN_SETTINGS = CoreDef.PATH_RESOURCES_SETTINGS_ROOT + FILE_NAME_TENJIN_SETTINGS;
+        public const string MENU_NAME_TENJIN_SETTINGS = CoreDef.MENU_NAME_SETTINGS_ROOT + FILE_NAME_TENJIN_SETTINGS;
     }
 
     public interface ITenJin : ISemiSingletonPass
