@@ -2,7 +2,7 @@ namespace Wellano
 {
     /// <summary>
     /// The domain side of a unit, driven by its behaviour: Init on Awake, the late commands and
-    /// the state switch on LateUpdate, DestoryState on destroy.
+    /// the state switch on LateUpdate, DestroyState on destroy.
     /// </summary>
     public interface IUnitDomain
     {
@@ -12,7 +12,7 @@ namespace Wellano
 
         void UpdateState();
 
-        void DestoryState();
+        void DestroyState();
 
         void InvokeLateCommand();
 

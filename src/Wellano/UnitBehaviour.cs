@@ -37,7 +37,7 @@ namespace Wellano
 			OnDestroyUnit();
 			// OnDestroyUnit runs while the current state is still entered. The state's Exit
 			// follows.
-			domain.DestoryState();
+			domain.DestroyState();
 		}
 
 		protected abstract void AwakeUnit();

@@ -81,7 +81,7 @@ namespace Wellano
 			nextState = null;
 		}
 
-		public void DestoryState()
+		public void DestroyState()
 		{
 			if (currentState != null)
 			{
