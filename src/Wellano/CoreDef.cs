@@ -98,7 +98,7 @@ namespace Wellano
 		////////////////////////////////////////////////////////////////
 		// エラー文
 
-		public const string ERROR_CORE_SCENE_NOT_EXSIT = "コアシーンが存在しません.";
+		public const string ERROR_CORE_SCENE_NOT_EXIST = "コアシーンが存在しません.";
 		public const string ERROR_DEFAULT_OBJECTS_NOT_FOUND = "標準で必要なゲームオブジェクトが存在しません.";
 		public const string ERROR_ROOT_OBJECT_EXCEEDS_LIMIT = "ルートオブジェクトが上限を超えています.";
 
