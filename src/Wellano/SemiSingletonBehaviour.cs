@@ -32,9 +32,9 @@ namespace Wellano
             this.OnDestroySemiSingleton();
             // The core singleton may already be gone, for example during shutdown, so removal is
             // skipped then.
-            if (SingletonBehaviour<CoreBehaviour>.I != null)
+            if (CoreBehaviour.I != null)
             {
-                SingletonBehaviour<CoreBehaviour>.I.RemoveDomain<T1>();
+                CoreBehaviour.I.RemoveDomain<T1>();
             }
             this.CurrentBehaviourState = BehaviourState.None;
         }

@@ -14,7 +14,7 @@ namespace Wellano
 		{
 			CreateKeys();
 			// Keys must exist before registration, so CreateKeys runs first.
-			SingletonBehaviour<CoreBehaviour>.I.RegisterDomain(this);
+			CoreBehaviour.I.RegisterDomain(this);
 		}
 
 		/// <summary>

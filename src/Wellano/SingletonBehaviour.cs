@@ -19,11 +19,11 @@ namespace Wellano
         private void Awake()
         {
             // A second instance of T throws instead of replacing the first.
-            if (SingletonBehaviour<T>.I != null)
+            if (I != null)
             {
                 throw new InvalidOperationException();
             }
-            SingletonBehaviour<T>.I = (this as T);
+            I = (this as T);
             this.CurrentBehaviourState = BehaviourState.Awake;
             this.AwakeInternal();
         }
@@ -45,7 +45,7 @@ namespace Wellano
         private void OnDestroy()
         {
             this.OnDestroyInternal();
-            SingletonBehaviour<T>.I = default(T);
+            I = default(T);
         }
 
         protected abstract void AwakeInternal();
