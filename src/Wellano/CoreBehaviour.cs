@@ -11,7 +11,7 @@ namespace Wellano
 	/// A very low order value, so this behaviour's setup runs before scripts that reach Core
 	/// through CoreBehaviour.I.
 	/// </summary>
-	[ExecutionOrder(-10000)]
+	[DefaultExecutionOrder(-10000)]
 	public class CoreBehaviour : SingletonBehaviour<CoreBehaviour>
 	{
 		/// <summary>

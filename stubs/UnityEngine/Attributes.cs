@@ -1,4 +1,4 @@
-// Stand-in for Unity's inspector and menu attributes (the engine does not run here): markers only; SerializeField also marks fields for copying.
+// Stand-in for Unity's inspector, menu and execution-order attributes (the engine does not run here): markers only; SerializeField also marks fields for copying.
 using System;
 
 namespace UnityEngine
@@ -33,4 +33,11 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ExecuteInEditMode : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public class DefaultExecutionOrder : Attribute
+	{
+		public int order { get; }
+		public DefaultExecutionOrder(int order) { this.order = order; }
+	}
 }
