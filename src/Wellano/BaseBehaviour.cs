@@ -83,7 +83,7 @@ namespace Wellano
         public bool FulfillBehaviourState(BehaviourState behaviourState)
         {
             // Depends on the BehaviourState enum values being in lifecycle order.
-            return ((int)this.CurrentBehaviourState >= (int)behaviourState);
+            return (this.CurrentBehaviourState >= behaviourState);
         }
     }
 }
