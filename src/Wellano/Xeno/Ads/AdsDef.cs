@@ -8,9 +8,9 @@ namespace Wellano.Xeno.Ads
         /// Resources paths carry no extension and sit under a Resources folder; the last segment
         /// must stay equal to FILE_NAME_ADS_SETTINGS so lookups find the asset.
         /// </summary>
-        public const string PATH_RESOURCES_ADS_SETTINGS = "Settings/" + FILE_NAME_ADS_SETTINGS;
-        public const string PATH_RESOURCES_ADS_DEBUG_SETTINGS = "Settings/" + FILE_NAME_ADS_DEBUG_SETTINGS;
-        public const string MENU_NAME_ADS_SETTINGS = "Wellano Framework/Settings/" + FILE_NAME_ADS_SETTINGS;
+        public const string PATH_RESOURCES_ADS_SETTINGS = CoreDef.PATH_RESOURCES_SETTINGS_ROOT + FILE_NAME_ADS_SETTINGS;
+        public const string PATH_RESOURCES_ADS_DEBUG_SETTINGS = CoreDef.PATH_RESOURCES_SETTINGS_ROOT + FILE_NAME_ADS_DEBUG_SETTINGS;
+        public const string MENU_NAME_ADS_SETTINGS = CoreDef.MENU_NAME_SETTINGS_ROOT + FILE_NAME_ADS_SETTINGS;
         public const string KEY_NUM_CLICK_INTERSTITIAL = "num_click_interstitial";
         public const string KEY_NUM_CLICK_REWARD_BASED_VIDEO = "num_click_reward_based_video";
         /// <summary>

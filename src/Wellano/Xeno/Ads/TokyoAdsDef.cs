@@ -11,7 +11,7 @@ namespace Wellano.Xeno.Ads
         /// Path's last segment must match the file name.
         /// </summary>
         public const string FILE_NAME_TOKYO_ADS_SETTINGS = "TokyoAdsSettings";
-        public const string PATH_RESOURCES_TOKYO_ADS_SETTINGS = "Settings/" + FILE_NAME_TOKYO_ADS_SETTINGS;
-        public const string MENU_NAME_TOKYO_ADS_SETTINGS = "Wellano Framework/Settings/" + FILE_NAME_TOKYO_ADS_SETTINGS;
+        public const string PATH_RESOURCES_TOKYO_ADS_SETTINGS = CoreDef.PATH_RESOURCES_SETTINGS_ROOT + FILE_NAME_TOKYO_ADS_SETTINGS;
+        public const string MENU_NAME_TOKYO_ADS_SETTINGS = CoreDef.MENU_NAME_SETTINGS_ROOT + FILE_NAME_TOKYO_ADS_SETTINGS;
     }
 }
